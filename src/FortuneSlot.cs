@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FortuneSlot : MonoBehaviour {
+
+	public int ID;
+
+}

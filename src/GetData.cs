@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Has no members, so attaching it to an object adds no behaviour.
+/// </summary>
+public class GetData : MonoBehaviour
+{
+
+
+
+}

@@ -1,0 +1,8 @@
+namespace Server
+{
+    enum IdentifierType
+    {
+        PRIME_UTF8,
+        SHA256
+    }
+}

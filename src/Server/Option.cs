@@ -1,0 +1,16 @@
+namespace Server
+{
+    enum Option
+    {
+        add,
+        change,
+        check,
+        delete,
+        exists,
+        get,
+        handler,
+        insert,
+        pay,
+        set
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+
+public class Bolgranvillage : MonoBehaviour { 
+
+	public string LocationType;
+	public int minimumLevel = 15;
+
+	public List<Enemy> enemies = new List<Enemy>();
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+
+}

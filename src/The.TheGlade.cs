@@ -1,0 +1,22 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+public class TheGlade : MonoBehaviour {
+
+	public string LocationType;
+	public int minimumLevel = 5;
+	
+	public List<Enemy> enemies = new List<Enemy>();
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+	
+	
+}
