@@ -24,7 +24,7 @@ public class CheckInternetAccess : MonoBehaviour {
 	public static bool CheckForInternetConnection() {
 		try {
 			using (var client = new WebClient()) {
-				using (var stream = client.OpenRead("http://www.google.com")){
+				using (var stream = client.OpenRead(System.Environment.GetEnvironmentVariable("CONNECTION_CHECK_URL") ?? "http://www.google.com")){
 					return true;}}} catch {return false;}}
 	
 	private IEnumerator checkNET (){

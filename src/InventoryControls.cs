@@ -1,6 +1,4 @@
 using Game.Inventory;
-using Game.ItemStatSystem.Implementations;
-using Game.ItemStatSystem.Models;
 using Server;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.ItemStatSystem.Implementations;
 using UnityEngine.UI;
 
 public class InventoryValues : MonoBehaviour

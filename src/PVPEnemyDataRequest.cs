@@ -26,7 +26,7 @@ public class PVPEnemyDataRequest : MonoBehaviour {
 	{
 		Server.Server.Character_handler(PVPEnemyDatabase.enemyCharacterName, PVPEnemyDatabase.enemyUsername,"get",ref valuesOfCharacter, ref valuesOfStat, ref valuesOfFace, ref actionPointTimer, null);
 
-		PVPEnemyDatabase.pvpEnemyBaseStr = float.Parse( valuesOfStat["Strange"] );
+		PVPEnemyDatabase.pvpEnemyBaseStr = float.Parse( valuesOfStat["Strength"] );
 		PVPEnemyDatabase.pvpEnemyBaseAgi = float.Parse( valuesOfStat["Agility"] );
 		PVPEnemyDatabase.pvpEnemyBaseDex = float.Parse( valuesOfStat["Dexterity"] );
 		PVPEnemyDatabase.pvpEnemyBaseSta = float.Parse( valuesOfStat["Stamina"] );

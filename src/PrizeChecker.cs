@@ -1,5 +1,5 @@
 using UnityEngine;
-using MultiThreadingManager;
+using static MultiThreadingManager;
 using System.Collections;
 
 public class PrizeChecker : MonoBehaviour {

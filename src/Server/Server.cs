@@ -22,7 +22,7 @@ namespace Server
             try
             {
                 WebClient client = new WebClient();
-                string adress = "http://game-backend.example/beta2fast/RPG_Server/";
+                string adress = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game-backend.example/beta2fast/RPG_Server/";
                 var formData = new NameValueCollection();
                 formData["request78bt"] = jsonString;
                 var result1 = client.UploadValues(adress, formData);

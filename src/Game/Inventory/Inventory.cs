@@ -1,13 +1,9 @@
-using Game.ItemStatSystem.Enums;
-using Game.ItemStatSystem.Intefaces;
-using Game.ItemStatSystem.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Security.Policy;
 using UnityEngine;
 using UnityEngine.UI;
-using Game.ItemStatSystem.Implementations;
 using static UnityEngine.Random;
 
 namespace Game.Inventory
@@ -112,6 +108,20 @@ namespace Game.Inventory
 			checkDict(chest.GetComponent<WearSlot>().itemDatas);
 			checkDict(mainHand.GetComponent<WearSlot>().itemDatas);
 			checkDict(offHand.GetComponent<WearSlot>().itemDatas);
+
+			// The worn gear's bonuses are counted again from zero each time the slots are refilled.
+			foreach (string key in new List<string>(GameLogic.plusStats.Keys))
+				GameLogic.plusStats[key] = 0;
+			foreach (string key in new List<string>(GameLogic.plusCharPoints.Keys))
+				GameLogic.plusCharPoints[key] = 0;
+			helmet.GetComponent<WearSlot>().addCharStats();
+			shoulders.GetComponent<WearSlot>().addCharStats();
+			cape.GetComponent<WearSlot>().addCharStats();
+			shoes.GetComponent<WearSlot>().addCharStats();
+			leg.GetComponent<WearSlot>().addCharStats();
+			chest.GetComponent<WearSlot>().addCharStats();
+			mainHand.GetComponent<WearSlot>().addCharStats();
+			offHand.GetComponent<WearSlot>().addCharStats();
 		}
 		/// <summary>
 		/// A hiányzó statisztikákat nulla értékkel egészíti ki.

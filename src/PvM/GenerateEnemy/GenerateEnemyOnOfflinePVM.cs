@@ -2,10 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Game.Inventory;
-using MultiThreadingManager;
+using static MultiThreadingManager;
 using UnityEngine;
 using UnityEngine.UI;
-using Timers = MultiThreadingManager.Timers;
 
 namespace PvM.GenerateEnemy
 {
@@ -147,7 +146,7 @@ namespace PvM.GenerateEnemy
 
         public int cryptCost;
         
-        [SerializeField] private Enemy enemy;
+        [SerializeField] private global::Enemy enemy;
 
         [SerializeField] private Player player;
 
@@ -1292,11 +1291,11 @@ namespace PvM.GenerateEnemy
         /// never changes the shared template. A type of "BossEnemy" marks it as a boss, which the
         /// loot drop receives.
         /// </summary>
-        private Enemy GetNewEnemy(Enemy e)
+        private global::Enemy GetNewEnemy(global::Enemy e)
         {
             setPortraitParts();
-            Enemy ene;
-            ene = (new Enemy(e.enemyName, e.enemyType, GameLogic.playerBase["Level"], e.enemyLife, e.enemyLifeM,
+            global::Enemy ene;
+            ene = (new global::Enemy(e.enemyName, e.enemyType, GameLogic.playerBase["Level"], e.enemyLife, e.enemyLifeM,
                 e.enemyArmor, e.enemyArmorM,
                 e.enemyDamage, e.enemyDamageM, e.enemySpeed, e.enemySpeedM, e.enemyHitChance, e.enemyHitChanceM,
                 e.enemyCritBlockChance, e.enemyCritBlockChanceM,

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 
-public class PvESlot : MonoBehaviour, IPointerClickHandler {
+public class WearSlot : MonoBehaviour, IPointerClickHandler {
 	private Image rarityBase;
 	private Image itemImage;
 	
@@ -215,37 +215,37 @@ public class PvESlot : MonoBehaviour, IPointerClickHandler {
 		}
 	}
 	
-	private void addCharStats(){
+	public void addCharStats(){
 		if (itemDatas.ContainsKey("Id")) {
 			if (itemDatas.ContainsKey("Name")){
 				if (itemDatas["Type"]=="Shield"){
-					PVPEnemyDatabase.pvpEnemyPlusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
-					PVPEnemyDatabase.pvpEnemyPlusCharPoints["Block"] += float.Parse (itemDatas["Block"]);
+					GameLogic.plusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
+					GameLogic.plusCharPoints["Block"] += float.Parse (itemDatas["Block"]);
 					
-					PVPEnemyDatabase.pvpEnemyPlusStats["Strange"] += float.Parse (itemDatas["Strange"]);
-					PVPEnemyDatabase.pvpEnemyPlusStats["Agility"] += float.Parse (itemDatas["Agility"]);
-					PVPEnemyDatabase.pvpEnemyPlusStats["Dexterity"] += float.Parse (itemDatas["Dexterity"]);
-					PVPEnemyDatabase.pvpEnemyPlusStats["Stamina"] += float.Parse (itemDatas["Stamina"]);
-					PVPEnemyDatabase.pvpEnemyPlusStats["Critic"] += float.Parse (itemDatas["Critic"]);
+					GameLogic.plusStats["Strange"] += float.Parse (itemDatas["Strange"]);
+					GameLogic.plusStats["Agility"] += float.Parse (itemDatas["Agility"]);
+					GameLogic.plusStats["Dexterity"] += float.Parse (itemDatas["Dexterity"]);
+					GameLogic.plusStats["Stamina"] += float.Parse (itemDatas["Stamina"]);
+					GameLogic.plusStats["Critic"] += float.Parse (itemDatas["Critic"]);
 					
 					if (itemDatas.ContainsKey("CharactersValue"))
 					{
-						PVPEnemyDatabase.pvpEnemyPlusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
+						GameLogic.plusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
 					}
 				}
 				
-				PVPEnemyDatabase.pvpEnemyPlusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
-				PVPEnemyDatabase.pvpEnemyPlusCharPoints["Armor"] += float.Parse (itemDatas["Armor"]);
+				GameLogic.plusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
+				GameLogic.plusCharPoints["Armor"] += float.Parse (itemDatas["Armor"]);
 				
-				PVPEnemyDatabase.pvpEnemyPlusStats["Strange"] += float.Parse (itemDatas["Strange"]);
-				PVPEnemyDatabase.pvpEnemyPlusStats["Agility"] += float.Parse (itemDatas["Agility"]);
-				PVPEnemyDatabase.pvpEnemyPlusStats["Dexterity"] += float.Parse (itemDatas["Dexterity"]);
-				PVPEnemyDatabase.pvpEnemyPlusStats["Stamina"] += float.Parse (itemDatas["Stamina"]);
-				PVPEnemyDatabase.pvpEnemyPlusStats["Critic"] += float.Parse (itemDatas["Critic"]);
+				GameLogic.plusStats["Strange"] += float.Parse (itemDatas["Strange"]);
+				GameLogic.plusStats["Agility"] += float.Parse (itemDatas["Agility"]);
+				GameLogic.plusStats["Dexterity"] += float.Parse (itemDatas["Dexterity"]);
+				GameLogic.plusStats["Stamina"] += float.Parse (itemDatas["Stamina"]);
+				GameLogic.plusStats["Critic"] += float.Parse (itemDatas["Critic"]);
 				
 				if (itemDatas.ContainsKey("CharactersValue"))
 				{
-					PVPEnemyDatabase.pvpEnemyPlusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
+					GameLogic.plusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
 				}
 			} else {
 				GameLogic.plusCharPoints["Damage"] += float.Parse (itemDatas["Damage"]);
