@@ -73,7 +73,13 @@ public class AddStat : MonoBehaviour {
 		string[] datas = {periodicStats["str"].ToString(), periodicStats["agi"].ToString(), periodicStats["dex"].ToString(), periodicStats["sta"].ToString(), periodicStats["cri"].ToString()};
 		
 		DataClass.sendStatData(datas);
-		
+
+		// The server holds these points now, so the next OK sends only the ones added after it.
+		periodicStats ["str"] = 0;
+		periodicStats ["agi"] = 0;
+		periodicStats ["dex"] = 0;
+		periodicStats ["sta"] = 0;
+		periodicStats ["cri"] = 0;
 	}
 	
 	
