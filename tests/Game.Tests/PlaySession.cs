@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using GameServer;
+
+/// <summary>
+/// Runs the host example in a process of its own, typing the player's commands, against the game
+/// server stand-in that this test process holds on 127.0.0.1.
+/// </summary>
+static class Play
+{
+    public static readonly StandInServer Server = StandInServer.Start();
+
+    /// <summary>The page CheckInternetAccess opens; null for the server stand-in.</summary>
+    public static string ConnectionCheckUrl;
+
+    public static Screen Run(params string[] commands)
+    {
+        return RunWith(null, commands);
+    }
+
+    public static Screen RunWith(string prefsFile, params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Play.dll") + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+        };
+        start.Environment["GAME_SERVER_URL"] = Server.Url;
+        start.Environment["CONNECTION_CHECK_URL"] = ConnectionCheckUrl ?? Server.Url;
+        if (prefsFile != null)
+            start.Environment["UNITY_PLAYERPREFS"] = prefsFile;
+        using var process = Process.Start(start);
+        var output = process.StandardOutput.ReadToEndAsync();
+        foreach (var command in commands.Append("quit"))
+            process.StandardInput.WriteLine(command);
+        process.StandardInput.Close();
+        if (!process.WaitForExit(180000))
+        {
+            process.Kill(true);
+            throw new TimeoutException("the session did not end");
+        }
+        File.AppendAllText("/tmp/s/all.txt", "=====\n" + string.Join(" ; ", commands) + "\n" + output.Result);
+        return new Screen(output.Result);
+    }
+}
+
+/// <summary>What a session printed, read back by the `show` lines.</summary>
+class Screen
+{
+    public readonly string Output;
+    private readonly List<string> lines;
+
+    public Screen(string output)
+    {
+        Output = output;
+        lines = output.Split('\n').Select(l => l.TrimEnd('\r')).ToList();
+    }
+
+    /// <summary>The scene named by each show, in order.</summary>
+    public List<string> Scenes => lines.Where(l => l.StartsWith("scene: ")).Select(l => l.Substring(7)).ToList();
+
+    /// <summary>The texts shown at this path (or path ending), in order.</summary>
+    public List<string> All(string path) => lines
+        .Where(l => l.StartsWith(path + ": ") || l.Contains("/" + path + ": "))
+        .Select(l => l.Substring(l.IndexOf(path + ": ", StringComparison.Ordinal) + path.Length + 2))
+        .ToList();
+
+    /// <summary>The text last shown at this path, or null.</summary>
+    public string this[string path] => All(path).LastOrDefault();
+
+    public override string ToString() => Output;
+}
