@@ -194,10 +194,10 @@ public class GameLogic : MonoBehaviour
             playerBase["maxExp"] = LevelsXP[playerBase["Level"]];
             if (playerBase["exp"] >= LevelsXP[playerBase["Level"]])
             {
-                // The server raises the level first. The local increment follows and is then
-                // overwritten when sendData reloads Level from the server reply.
-                DataClass.sendData("Level", "1");
+                // The local increment is overwritten when sendData reloads Level from the server
+                // reply.
                 playerBase["Level"]++;
+                DataClass.sendData("Level", "1");
                 // Crossing into levels 11, 21, 31 and 41 changes the PvP rank list. The single |
                 // evaluates every comparison, which is harmless here.
                 if (playerBase["Level"] == 11 | playerBase["Level"] == 21 | playerBase["Level"] == 31 | playerBase["Level"] == 41)
