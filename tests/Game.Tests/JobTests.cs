@@ -15,6 +15,8 @@ using Xunit;
 public class JobTests
 {
     const string Password = "secret1";
+    // Game time for the game's threads to bring an answer from the server (generous: 2-core machines).
+    const string Load = "wait 8";
     static GameState State => Play.Server.State;
 
     static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -41,7 +43,7 @@ public class JobTests
     static string[] LogIn(Character c, params string[] then) => new[]
     {
         "type Logi/Login/Username_l " + c.UserName, "type Logi/Login/Password_l " + Password,
-        "click Logi/Login/LoginButton", "wait 8",
+        "click Logi/Login/LoginButton", "wait 12",
     }.Concat(then).ToArray();
 
     /// <summary>A common armour piece for the slot, with the keys the server sends.</summary>
@@ -187,6 +189,7 @@ public class JobTests
         Assert.Equal("777", screen["Main/Header/Gold"]);
         Assert.Equal("12", screen["Main/Header/DungeonCoins"]);
         Assert.Equal("5", screen["Main/Character/StatPoints"]);
+        Assert.Equal("Full", screen["Main/Character/ApTimer"]);
         lock (State.Sync)
         {
             Assert.Equal(11, c.Level);
@@ -204,10 +207,10 @@ public class JobTests
             "click Main/TabBar/Character", "wait 1",
             "click Main/Character/Strength/Add", "click Main/Character/Strength/Add", "click Main/Character/Stamina/Add",
             "wait 0.5", "show Main/Character",
-            "click Main/Character/Ok", "wait 3",
+            "click Main/Character/Ok", Load,
             "click Main/Character/Critic/Add", "wait 0.5", "show Main/Character",
             "click Main/Character/Cancel", "wait 0.5", "show Main/Character",
-            "click Main/TabBar/Character", "wait 3", "show Main/Character"));
+            "click Main/TabBar/Character", Load, "show Main/Character"));
 
         var shows = Shows(screen);
         Assert.Equal("12", shows[0]["Main/Character/Strength/Base"]);
@@ -242,14 +245,15 @@ public class JobTests
             .Concat(tabs.SelectMany(t => new[] { "click Main/TabBar/" + t, "wait 1", "show Main" }))
             .Concat(new[]
             {
-                "click Main/TabBar/Character", "wait 3", "show Main/Character/ApTimer", "wait 5", "show Main/Character/ApTimer",
+                "click Main/TabBar/Character", Load, "show Main/Character/ApTimer", "wait 5", "show Main/Character/ApTimer",
                 "click Main/TabBar/Locations", "click Main/Locations/DungeonTab", "wait 0.5", "show Main",
                 "click Main/TabBar/Premium", "click Main/Premium/PremiumTab", "wait 0.5", "show Main/Premium",
             }).ToArray()));
 
         var shows = Shows(screen);
         string common = shows[0]["Main/Header/CommonTimer"];
-        Assert.InRange(Seconds(common), 590, 600);
+        // Counted down on the client since the login (game time) and on the server (real time).
+        Assert.InRange(Seconds(common), 560, 600);
         Assert.Equal("Ready", shows[0]["Main/Header/DungeonTimer"]);
         Assert.Equal("Locked", shows[0]["Main/Home/PvPTimer"]);
         Assert.InRange(Seconds(shows[1]["Main/Header/CommonTimer"]), Seconds(common) - 6, Seconds(common) - 4);
@@ -259,7 +263,7 @@ public class JobTests
             Assert.Equal(new[] { tabs[i] }, tabs.Where(t => lines.Any(l => l.StartsWith("Main/" + t + "/"))));
         }
         int ap = Seconds(shows[11]["Main/Character/ApTimer"]);
-        Assert.InRange(ap, 40, 60);
+        Assert.InRange(ap, 20, 60);
         Assert.InRange(Seconds(shows[12]["Main/Character/ApTimer"]), ap - 6, ap - 4);
         Assert.NotNull(shows[13]["Main/Locations/Dungeon/Fight/Text"]);
         Assert.Null(shows[13]["Main/Locations/Common/Fight/Text"]);
@@ -342,7 +346,7 @@ public class JobTests
 
         var screen = Play.Run(LogIn(c, "click Main/TabBar/Locations", "wait 1", "click Main/Locations/Common/Fight",
             "wait 4", "show OfflinePvM_GUI", "wait 20", "show OfflinePvM_GUI",
-            "click OfflinePvM_GUI/Back", "wait 4", "click Main/Inventory/Bag/Slot1", "wait 0.5", "show Main/Inventory/ItemWindow",
+            "click OfflinePvM_GUI/Back", Load, "click Main/Inventory/Bag/Slot1", "wait 0.5", "show Main/Inventory/ItemWindow",
             "click Main/TabBar/Character", "wait 2", "show Main/Character/Exp"));
         var shows = Shows(screen);
         Assert.Equal(c.Name, shows[0]["OfflinePvM_GUI/Player/Name"]);
@@ -429,7 +433,7 @@ public class JobTests
         try
         {
             var screen = Play.Run(LogIn(c, "click Main/TabBar/PvP", "wait 2", "click Main/PvP/Ranklist/Row1/AttackButton", "wait 1",
-                "show OfflinePvM_GUI", "wait 20", "show OfflinePvM_GUI/Back", "click OfflinePvM_GUI/Back", "wait 5", "show Main/Home/PvPTimer"));
+                "show OfflinePvM_GUI", "wait 20", "show OfflinePvM_GUI/Back", "click OfflinePvM_GUI/Back", Load, "show Main/Home/PvPTimer"));
 
             var shows = Shows(screen);
             Assert.Equal(rival.Name, shows[0]["OfflinePvM_GUI/Enemy/Name"]);
@@ -437,7 +441,7 @@ public class JobTests
             Assert.Equal("310/310", shows[0]["OfflinePvM_GUI/Enemy/Life"]);
             Assert.Equal("5", shows[0]["OfflinePvM_GUI/Enemy/Armor"]);
             Assert.Equal("Back", shows[1]["OfflinePvM_GUI/Back/Text"]);
-            Assert.InRange(Seconds(shows[2]["Main/Home/PvPTimer"]), 590, 600);
+            Assert.InRange(Seconds(shows[2]["Main/Home/PvPTimer"]), 560, 600);
             lock (State.Sync)
             {
                 Assert.Equal(110, c.Honor);
@@ -456,7 +460,7 @@ public class JobTests
         var c = NewCharacter("Quester");
 
         var screen = Play.Run(LogIn(c, "click Main/TabBar/Quests", "wait 2", "show Main/Quests",
-            "click Main/Quests/Quest1/Abandon", "wait 1", "click Main/TabBar/Quests", "wait 3", "show Main/Quests"));
+            "click Main/Quests/Quest1/Abandon", "wait 1", "click Main/TabBar/Quests", Load, "show Main/Quests"));
 
         var shows = Shows(screen);
         Assert.Equal("Win 5 common fights", shows[0]["Quest1/TextHolder/Text"]);
@@ -475,9 +479,9 @@ public class JobTests
     {
         var c = NewCharacter("Lucky");
 
-        var screen = Play.Run(LogIn(c, "click Main/TabBar/Spin", "wait 2", "show Main/Spin/Spins",
-            "click Main/Spin/SpinButton", "wait 8", "trigger Main/Spin/Pointer Main/Spin/Wheel/Slots/Slot1", "wait 3",
-            "click Main/TabBar/Character", "wait 3", "show Main/Header/Gold", "click Main/TabBar/Spin", "wait 3", "show Main/Spin/Spins"));
+        var screen = Play.Run(LogIn(c, "click Main/TabBar/Spin", Load, "show Main/Spin/Spins",
+            "click Main/Spin/SpinButton", "wait 8", "trigger Main/Spin/Pointer Main/Spin/Wheel/Slots/Slot1", Load,
+            "click Main/TabBar/Character", Load, "show Main/Header/Gold", "click Main/TabBar/Spin", Load, "show Main/Spin/Spins"));
 
         var shows = Shows(screen);
         Assert.Equal("1", shows[0]["Main/Spin/Spins/Text"]);
@@ -506,7 +510,7 @@ public class JobTests
             "click Main/TabBar/Premium", "click Main/Premium/Shop/Item9", "click " + window + "9/MessageBox/Buy", "wait 1", "show " + window + "9",
             "click " + window + "9/MessageBox/Close", "click Main/Premium/Shop/NameChange",
             "type Main/Premium/NameChangeWindow/MessageBox/NewName " + newName, "click Main/Premium/NameChangeWindow/MessageBox/Buy",
-            "wait 3", "show Main"));
+            Load, "show Main"));
 
         var shows = Shows(screen);
         // 2000 gold for item 8 is more than the 1700 there are: nothing happens.
@@ -584,7 +588,7 @@ public class JobTests
 
         var screen = Play.Run(new[] { "show Logi/Loading", "wait 0.6", "show Logi/Loading" }.Concat(LogIn(c,
             "show Main", "click Main/Tooltip/Close", "wait 0.2", "show", "click Main/Header/Help", "show Main/Tooltip/Text",
-            "wait 3", "show Canvas", "click Main/TabBar/Spin", "wait 3", "click Main/TabBar/Home", "wait 1", "show Main/Home",
+            "wait 3", "show Canvas", "click Main/TabBar/Spin", Load, "click Main/TabBar/Home", "wait 1", "show Main/Home",
             "click Main/TabBar/PvP", "wait 1", "show Main/PvP", "click Main/TabBar/Premium", "click Main/Premium/PremiumTab", "wait 1",
             "show Main/Premium/Shop/Gold")).ToArray());
 

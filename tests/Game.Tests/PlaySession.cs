@@ -43,7 +43,6 @@ static class Play
             process.Kill(true);
             throw new TimeoutException("the session did not end");
         }
-        File.AppendAllText("/tmp/s/all.txt", "=====\n" + string.Join(" ; ", commands) + "\n" + output.Result);
         return new Screen(output.Result);
     }
 }
