@@ -136,6 +136,12 @@ namespace GameServer
             public Refusal(string message) : base(message) { }
         }
 
+        // A client that is out of step with the server gets Status -1: the client goes back to login.
+        private class KickOut : Exception
+        {
+            public KickOut(string message) : base(message) { }
+        }
+
         private class Reply
         {
             public string Values = "", Values2 = "", Values3 = "";
@@ -163,6 +169,10 @@ namespace GameServer
             catch (Refusal e)
             {
                 status = -2; error = e.Message; reply = new Reply();
+            }
+            catch (KickOut e)
+            {
+                status = -1; error = e.Message; reply = new Reply();
             }
             catch (Exception e)
             {
@@ -372,6 +382,7 @@ namespace GameServer
             string name = l[0], userName = l[1];
             CheckText(name, "Please give a name.");
             if (State.Find(name) != null) throw new Refusal("This name is already taken.");
+            if (State.FindAccount(userName)?.CharacterName != null) throw new KickOut("This account already has a character.");
             State.AddCharacter(name, userName);
             return new Reply();
         }

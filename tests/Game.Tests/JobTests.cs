@@ -98,9 +98,14 @@ public class JobTests
         string without = Unique("nochar");
         lock (State.Sync) State.Accounts.Add(new Account { Email = "x@example.com", UserName = without, Password = Password });
 
-        var first = Play.Run("type Logi/Login/Username_l " + without, "type Logi/Login/Password_l " + Password,
-            "click Logi/Login/LoginButton", "wait 1", "show");
-        Assert.Equal("characterCreate", first.Scenes.Last());
+        // While the player is on characterCreate, the account gets a character elsewhere: the
+        // server kicks the client out and the login screen says so.
+        var first = Play.Run(new[] { "type Logi/Login/Username_l " + without, "type Logi/Login/Password_l " + Password,
+            "click Logi/Login/LoginButton", "wait 1", "show" },
+            () => { lock (State.Sync) State.AddCharacter(Unique("Elsewhere"), without); },
+            "type CharacterCreate/NameField " + Unique("Late"), "click CharacterCreate/Create", "wait 1", "show");
+        Assert.Equal(new[] { "characterCreate", "Logi" }, first.Scenes);
+        Assert.Equal("Oops! Something went wrong.", first["Logi/Login/ErrorText"]);
 
         string prefs = Path.GetTempFileName();
         File.Delete(prefs);

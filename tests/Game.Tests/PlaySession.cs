@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using GameServer;
 
 /// <summary>
@@ -23,6 +25,20 @@ static class Play
 
     public static Screen RunWith(string prefsFile, params string[] commands)
     {
+        return Session(prefsFile, commands, null, new string[0]);
+    }
+
+    /// <summary>
+    /// Types the first commands, waits until their shows are printed, runs between (a change on the
+    /// server while the player looks at the screen), then types the rest.
+    /// </summary>
+    public static Screen Run(string[] first, Action between, params string[] then)
+    {
+        return Session(null, first, between, then);
+    }
+
+    static Screen Session(string prefsFile, string[] first, Action between, string[] then)
+    {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Play.dll") + "\"")
         {
             RedirectStandardInput = true,
@@ -34,8 +50,24 @@ static class Play
         if (prefsFile != null)
             start.Environment["UNITY_PLAYERPREFS"] = prefsFile;
         using var process = Process.Start(start);
-        var output = process.StandardOutput.ReadToEndAsync();
-        foreach (var command in commands.Append("quit"))
+        var output = new StringBuilder();
+        var shown = new SemaphoreSlim(0);
+        process.OutputDataReceived += (sender, line) =>
+        {
+            if (line.Data == null) return;
+            lock (output) output.AppendLine(line.Data);
+            if (line.Data.StartsWith("scene: ")) shown.Release();
+        };
+        process.BeginOutputReadLine();
+        foreach (var command in first)
+            process.StandardInput.WriteLine(command);
+        if (between != null)
+        {
+            for (int i = first.Count(c => c.StartsWith("show")); i > 0; i--)
+                shown.Wait(60000);
+            between();
+        }
+        foreach (var command in then.Append("quit"))
             process.StandardInput.WriteLine(command);
         process.StandardInput.Close();
         if (!process.WaitForExit(180000))
@@ -43,7 +75,8 @@ static class Play
             process.Kill(true);
             throw new TimeoutException("the session did not end");
         }
-        return new Screen(output.Result);
+        process.WaitForExit();
+        lock (output) return new Screen(output.ToString());
     }
 }
 
