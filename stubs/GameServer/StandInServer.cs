@@ -148,7 +148,7 @@ namespace GameServer
         }
 
         // Takes the request78bt text and gives the JSON text of the answer.
-        public string Answer(string requestText)
+        private string Answer(string requestText)
         {
             int status = 1;
             string error = string.Empty;
