@@ -17,6 +17,7 @@ public class AbandonQuest : MonoBehaviour, IPointerClickHandler {
 			string questId = questParent.GetComponent<QuestSlot>().questDict["Id"];
 			List<string> datas = new List<string> {GameLogic.characterName, questId} ;		
 			JsonResponse delResult = Server.Server.sendRequest (Server.Page.Quest, Server.Option.delete ,datas,GameLogic.userName);
+			QuestLogic.requestQuestList();
 			QuestLogic.getQuestList();
 		}
 	}

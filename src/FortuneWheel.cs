@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The lottery wheel. spin turns it when a spin is left; it slows to a stop over a few seconds and
-/// PrizeChecker then reads the prize.
+/// The lottery wheel. spin turns it when a spin is left, with the prize slots' colliders asleep; it
+/// slows to a stop over a few seconds and PrizeChecker then wakes them to read the prize.
 /// </summary>
 public class FortuneWheel : MonoBehaviour {
 
@@ -19,6 +19,7 @@ public class FortuneWheel : MonoBehaviour {
 		if (GameLogic.spendables["spin"] >= 1 && !isMoving) {
 			speed = startSpeed + Random.Range(0f, 360f);
 			isMoving = true;
+			prizeChecker.colliders.SetActive(false);
 			prizeChecker.StartCoroutine(prizeChecker.checkPrize());
 		}
 	}

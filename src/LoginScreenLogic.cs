@@ -129,13 +129,13 @@ public class LoginScreenLogic : MonoBehaviour
 		
 		Dictionary<string, string> response = Server.Server.Login_check(username, password);
 		
-		if(response["CharacterName"] != "null" && response["CharacterName"] != string.Empty) {
+		if(response == null || response["CharacterName"] != "null" && response["CharacterName"] != string.Empty) {
 			Debug.Log("Van karakter!");
 			
 			GameLogic.userName = username;
-			PlayerPrefs.SetString("username", username);
-			PlayerPrefs.SetString("password", password);
 			if(Server.Server.Status == 1) {
+				PlayerPrefs.SetString("username", username);
+				PlayerPrefs.SetString("password", password);
 				GameLogic.characterName = response["CharacterName"];
 				StartCoroutine(loadLevel("test1"));
 				Debug.Log("karakter nev: " + response["CharacterName"]);

@@ -297,17 +297,22 @@ namespace Play
         static void BuildSpin(GameObject tab)
         {
             var wheel = Img(tab, "Wheel").gameObject.AddComponent<FortuneWheel>();
-            // The prize slots turn with the wheel; PrizeChecker wakes their colliders once it stops.
+            // The prize slots turn with the wheel, in ID order round it, each over an equal share of
+            // the turn; PrizeChecker wakes their colliders once it stops.
             var slots = Obj("Slots", wheel.gameObject);
             for (int id = 1; id <= 8; id++)
             {
                 var slot = Obj("Slot" + id, slots);
+                slot.transform.eulerAngles = new Vector3(0f, 0f, (id - 1) * 360f / 8);
                 slot.AddComponent<Collider>();
                 slot.AddComponent<FortuneSlot>().ID = id;
             }
             var checker = Img(tab, "Pointer").gameObject.AddComponent<PrizeChecker>();
             checker.colliders = slots;
             wheel.prizeChecker = checker;
+            var contact = checker.gameObject.AddComponent<PointerContact>();
+            contact.checker = checker;
+            contact.wheel = wheel.transform;
 
             var prize = Img(tab, "Prize").gameObject.AddComponent<PrizeSlot>();
             prize.emptySprite = new Sprite("noPrize");

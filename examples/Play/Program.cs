@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using UnityEngine;
@@ -10,12 +11,14 @@ namespace Play
     /// <summary>
     /// Does the engine's part: starts the game server stand-in (unless GAME_SERVER_URL names a
     /// server), loads the login scene, runs frames and reads the player's commands from standard
-    /// input, one a line: type PATH TEXT, click PATH, wait SECONDS, show [PATH], trigger PATH OTHER, quit.
+    /// input, one a line: type PATH TEXT, click PATH, wait SECONDS, show [PATH], quit.
     /// </summary>
     public static class Program
     {
-        const float FrameStep = 0.05f;   // game time of one frame, in seconds
-        const int FrameSleepMs = 10;     // real time per frame, so the game's HTTP threads can finish
+        const float FrameStep = 0.05f;   // game time of one frame, in seconds; a frame takes as long in real time
+
+        static readonly Stopwatch realTime = Stopwatch.StartNew();
+        static double frameDue;          // real time, in seconds, when the next frame may start
 
         public static void Main()
         {
@@ -24,9 +27,9 @@ namespace Play
             {
                 server = GameServer.StandInServer.Start(0);
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-                if (Environment.GetEnvironmentVariable("CONNECTION_CHECK_URL") == null)
-                    Environment.SetEnvironmentVariable("CONNECTION_CHECK_URL", server.Url);
             }
+            if (Environment.GetEnvironmentVariable("CONNECTION_CHECK_URL") == null)
+                Environment.SetEnvironmentVariable("CONNECTION_CHECK_URL", Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
 
             Engine.RegisterScene("Logi", LogiScene.Build);
             Engine.RegisterScene("characterCreate", CharacterCreateScene.Build);
@@ -50,8 +53,12 @@ namespace Play
         {
             for (int i = 0; i < count; i++)
             {
+                // Behind (the host waited for a command): no catching up.
+                frameDue = Math.Max(frameDue, realTime.Elapsed.TotalSeconds);
                 Engine.Frame(FrameStep);
-                Thread.Sleep(FrameSleepMs);
+                frameDue += FrameStep;
+                int sleep = (int)Math.Ceiling((frameDue - realTime.Elapsed.TotalSeconds) * 1000);
+                if (sleep > 0) Thread.Sleep(sleep);
             }
         }
 
@@ -66,7 +73,6 @@ namespace Play
                 case "click": Click(rest); break;
                 case "wait": Wait(rest); break;
                 case "show": Show(rest); break;
-                case "trigger": Trigger(rest); break;
                 default: Console.WriteLine("error: unknown command: " + words[0]); break;
             }
         }
@@ -170,18 +176,6 @@ namespace Play
         static void Print(string path, string text)
         {
             Console.WriteLine(path + ": " + (text ?? "").Replace("\n", "\\n"));
-        }
-
-        static void Trigger(string rest)
-        {
-            string[] words = rest.Split(' ', 2);
-            if (words.Length < 2) { Console.WriteLine("error: trigger needs PATH OTHER"); return; }
-            GameObject target = Find(words[0]);
-            GameObject other = Find(words[1].Trim());
-            if (target == null || other == null) return;
-            Collider collider = other.GetComponent<Collider>();
-            if (collider == null) { Console.WriteLine("error: no collider at " + words[1].Trim()); return; }
-            Engine.Trigger(target, collider);
         }
     }
 }

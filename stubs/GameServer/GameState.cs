@@ -18,6 +18,7 @@ namespace GameServer
     public class Quest
     {
         public int Id;
+        public string Kind;            // the win it counts: "common", "dungeon" or "pvp"
         public string Text;
         public int Amount;
         public int CompletedAmount;
@@ -71,6 +72,24 @@ namespace GameServer
             return Math.Max(1, (int)Math.Ceiling(period - (now - ApRefillFrom.Value).TotalSeconds));
         }
 
+        // Adds action points up to MaxActionPoints.
+        public void AddActionPoints(int amount)
+        {
+            ActionPoint = Math.Min(MaxActionPoints, ActionPoint + amount);
+        }
+
+        // Counts a win in the quests of its kind; a quest that reaches its Amount pays and leaves.
+        public void CountWin(string kind)
+        {
+            foreach (var q in Quests.Where(q => q.Kind == kind).ToList())
+            {
+                if (++q.CompletedAmount < q.Amount) continue;
+                Gold += q.Gold;
+                DungeonCoin += q.DungeonCoin;
+                Quests.Remove(q);
+            }
+        }
+
         public int CooldownLeft(string kind, DateTime now)
         {
             DateTime end;
@@ -116,9 +135,9 @@ namespace GameServer
         {
             var c = new Character { Name = name, UserName = userName };
             c.Face["charactername"] = name;
-            c.Quests.Add(new Quest { Id = NextId(), Text = "Win 5 common fights", Amount = 5, Gold = 50, DungeonCoin = 1 });
-            c.Quests.Add(new Quest { Id = NextId(), Text = "Win a dungeon fight", Amount = 1, Gold = 100, DungeonCoin = 2 });
-            c.Quests.Add(new Quest { Id = NextId(), Text = "Win 3 PvP fights", Amount = 3, Gold = 150, DungeonCoin = 3 });
+            c.Quests.Add(new Quest { Id = NextId(), Kind = "common", Text = "Win 5 common fights", Amount = 5, Gold = 50, DungeonCoin = 1 });
+            c.Quests.Add(new Quest { Id = NextId(), Kind = "dungeon", Text = "Win a dungeon fight", Amount = 1, Gold = 100, DungeonCoin = 2 });
+            c.Quests.Add(new Quest { Id = NextId(), Kind = "pvp", Text = "Win 3 PvP fights", Amount = 3, Gold = 150, DungeonCoin = 3 });
             Characters[name] = c;
             var account = FindAccount(userName);
             if (account != null) account.CharacterName = name;

@@ -260,6 +260,7 @@ namespace GameServer
                         int moved = Math.Min(10, loser.Honor);
                         loser.Honor -= moved;
                         winner.Honor += moved;
+                        winner.CountWin("pvp");
                         return new Reply { Values = ValueWriter.Dict(new Dictionary<string, string> { { "Winner", winner.Honor.ToString() }, { "Loser", loser.Honor.ToString() } }) };
                     }
                 case "Quest.get": return new Reply { Values = QuestList(Char(Name(v))) };
@@ -397,7 +398,7 @@ namespace GameServer
                 case "addAttribute":
                     {
                         string attribute = Get(d, "attribute"), value = Get(d, "value");
-                        if (value == "commercial") { c.ActionPoint += 1; break; }
+                        if (value == "commercial") { c.AddActionPoints(1); break; }
                         int amount = Int(value);
                         switch (attribute)
                         {
@@ -409,7 +410,7 @@ namespace GameServer
                             case "Xp": c.Xp = Add(c.Xp, amount, "experience"); break;
                             case "Gold": c.Gold = Add(c.Gold, amount, "gold"); break;
                             case "DungeonCoin": c.DungeonCoin = Add(c.DungeonCoin, amount, "dungeon coins"); break;
-                            case "ActionPoint": c.ActionPoint = Add(c.ActionPoint, amount, "action points"); break;
+                            case "ActionPoint": c.ActionPoint = Math.Min(Character.MaxActionPoints, Add(c.ActionPoint, amount, "action points")); break;
                             case "PremiumActionPoint": c.PremiumActionPoint = Add(c.PremiumActionPoint, amount, "premium action points"); break;
                             default: throw new Refusal("Unknown attribute.");
                         }
@@ -554,6 +555,8 @@ namespace GameServer
         private Reply MakeItem(Dictionary<string, string> d)
         {
             var c = Char(Get(d, "charactername"));
+            string location;
+            if (d.TryGetValue("location", out location)) c.CountWin(location);
             if (c.Bag.Count >= GameState.BagSize) throw new Refusal("Your bag is full.");
             double level;
             string text;
@@ -617,7 +620,7 @@ namespace GameServer
             {
                 case "Gold": c.Gold += amount; break;
                 case "DungeonCoin": c.DungeonCoin += amount; break;
-                case "ActionPoint": c.ActionPoint += amount; break;
+                case "ActionPoint": c.AddActionPoints(amount); break;
             }
             return new Reply
             {

@@ -15,8 +15,8 @@ using Xunit;
 public class JobTests
 {
     const string Password = "secret1";
-    // Game time for the game's threads to bring an answer from the server (generous: 2-core machines).
-    const string Load = "wait 8";
+    // Time for the game's threads to bring an answer from the server (generous: 2-core machines).
+    const string Load = "wait 2";
     static GameState State => Play.Server.State;
 
     static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -43,7 +43,7 @@ public class JobTests
     static string[] LogIn(Character c, params string[] then) => new[]
     {
         "type Logi/Login/Username_l " + c.UserName, "type Logi/Login/Password_l " + Password,
-        "click Logi/Login/LoginButton", "wait 12",
+        "click Logi/Login/LoginButton", "wait 3",
     }.Concat(then).ToArray();
 
     /// <summary>A common armour piece for the slot, with the keys the server sends.</summary>
@@ -111,8 +111,14 @@ public class JobTests
         File.Delete(prefs);
         try
         {
-            var second = Play.RunWith(prefs, LogIn(withCharacter, "show Main/Character/Name"));
-            Assert.Equal("test1", second.Scenes.Last());
+            // A wrong, then an empty password: the server's refusal shows under the fields.
+            var second = Play.RunWith(prefs, new[] { "type Logi/Login/Username_l " + withCharacter.UserName,
+                "type Logi/Login/Password_l wrong1", "click Logi/Login/LoginButton", "wait 1", "show Logi/Login/ErrorText",
+                "type Logi/Login/Password_l", "click Logi/Login/LoginButton", "wait 1", "show Logi/Login/ErrorText" }
+                .Concat(LogIn(withCharacter, "show Main/Character/Name")).ToArray());
+            Assert.Equal(new[] { "Logi", "Logi", "test1" }, second.Scenes);
+            Assert.Equal(new[] { "Wrong username or password.", "Please fill in the username and the password." }, second.All("Logi/Login/ErrorText"));
+            Assert.DoesNotContain("Exception", second.Output);
 
             var third = Play.RunWith(prefs, "show Logi", "click Logi/Login/LoginButton", "wait 2", "click Main/TabBar/Character", "wait 1", "show Main/Character/Name");
             Assert.Equal(withCharacter.UserName, third["Logi/Login/Username_l"]);
@@ -257,7 +263,7 @@ public class JobTests
 
         var shows = Shows(screen);
         string common = shows[0]["Main/Header/CommonTimer"];
-        // Counted down on the client since the login (game time) and on the server (real time).
+        // Counted down on the client since the login and on the server.
         Assert.InRange(Seconds(common), 560, 600);
         Assert.Equal("Ready", shows[0]["Main/Header/DungeonTimer"]);
         Assert.Equal("Locked", shows[0]["Main/Home/PvPTimer"]);
@@ -346,14 +352,17 @@ public class JobTests
     [Fact]
     public void J08_CommonFight_SpendsAnActionPointAndAWinGivesAnItemAndExp()
     {
-        var c = NewCharacter("Fighter");
+        // The common cooldown still runs at the login; once the header shows Ready, the server agrees.
+        var c = NewCharacter("Fighter", c => c.CooldownEnds["common"] = DateTime.UtcNow.AddSeconds(6));
         var broke = NewCharacter("Tired", c => c.ActionPoint = 0);
 
-        var screen = Play.Run(LogIn(c, "click Main/TabBar/Locations", "wait 1", "click Main/Locations/Common/Fight",
-            "wait 4", "show OfflinePvM_GUI", "wait 20", "show OfflinePvM_GUI",
+        var screen = Play.Run(LogIn(c, "wait 4", "show Main/Header/CommonTimer", "click Main/TabBar/Locations", "wait 1", "click Main/Locations/Common/Fight",
+            "wait 4", "show OfflinePvM_GUI", "wait 6", "show OfflinePvM_GUI",
             "click OfflinePvM_GUI/Back", Load, "click Main/Inventory/Bag/Slot1", "wait 0.5", "show Main/Inventory/ItemWindow",
             "click Main/TabBar/Character", "wait 2", "show Main/Character/Exp"));
         var shows = Shows(screen);
+        Assert.Equal("Ready", shows[0]["Main/Header/CommonTimer"]);
+        shows.RemoveAt(0);
         Assert.Equal(c.Name, shows[0]["OfflinePvM_GUI/Player/Name"]);
         Assert.Contains(shows[0]["OfflinePvM_GUI/Enemy/Name"], new[] { "Wolf", "Boar", "Fox", "Spider", "Wisp", "Sprite" });
         Assert.Matches("^(-[0-9]+|Block)$", shows[0]["FightText(Clone)/Text"]);
@@ -367,7 +376,7 @@ public class JobTests
             Assert.Equal(c.Xp + " / 2", shows[3]["Main/Character/Exp"]);
         }
 
-        var tired = Play.Run(LogIn(broke, "click Main/TabBar/Locations", "wait 1", "click Main/Locations/Common/Fight", "wait 5", "show OfflinePvM_GUI"));
+        var tired = Play.Run(LogIn(broke, "click Main/TabBar/Locations", "wait 1", "click Main/Locations/Common/Fight", "wait 2", "show OfflinePvM_GUI"));
         Assert.Equal("", tired["OfflinePvM_GUI/Enemy/Name"]);
         Assert.Equal(0, Read(() => broke.ActionPoint));
     }
@@ -378,7 +387,7 @@ public class JobTests
         var c = NewCharacter("Delver");
 
         var screen = Play.Run(LogIn(c, "click Main/TabBar/Locations", "click Main/Locations/DungeonTab", "wait 1",
-            "click Main/Locations/Dungeon/Fight", "wait 1", "show OfflinePvM_GUI", "wait 20", "show",
+            "click Main/Locations/Dungeon/Fight", "wait 1", "show OfflinePvM_GUI", "wait 6", "show",
             "click OfflinePvM_GUI/Back", "click Main/TabBar/Character", "wait 2", "show Main/Character/Exp"));
 
         var shows = Shows(screen);
@@ -388,7 +397,8 @@ public class JobTests
         Assert.Equal("0 / 2", shows[2]["Main/Character/Exp"]);
         lock (State.Sync)
         {
-            Assert.Equal(7, c.DungeonCoin);
+            // 10 - 3 for the fight, + 2 for the dungeon quest it ends.
+            Assert.Equal(9, c.DungeonCoin);
             Assert.Equal(0, c.Xp);
             Assert.Single(c.Bag);
         }
@@ -438,7 +448,7 @@ public class JobTests
         try
         {
             var screen = Play.Run(LogIn(c, "click Main/TabBar/PvP", "wait 2", "click Main/PvP/Ranklist/Row1/AttackButton", "wait 1",
-                "show OfflinePvM_GUI", "wait 20", "show OfflinePvM_GUI/Back", "click OfflinePvM_GUI/Back", Load, "show Main/Home/PvPTimer"));
+                "show OfflinePvM_GUI", "wait 10", "show OfflinePvM_GUI/Back", "click OfflinePvM_GUI/Back", Load, "show Main/Home/PvPTimer"));
 
             var shows = Shows(screen);
             Assert.Equal(rival.Name, shows[0]["OfflinePvM_GUI/Enemy/Name"]);
@@ -463,40 +473,62 @@ public class JobTests
     public void J12_Quests_ShowProgressAndRewardsAndAbandonOne()
     {
         var c = NewCharacter("Quester");
+        var winner = NewCharacter("Winner");
 
-        var screen = Play.Run(LogIn(c, "click Main/TabBar/Quests", "wait 2", "show Main/Quests",
-            "click Main/Quests/Quest1/Abandon", "wait 1", "click Main/TabBar/Quests", Load, "show Main/Quests"));
+        var abandon = Shows(Play.Run(LogIn(c, "click Main/TabBar/Quests", "wait 1", "show Main/Quests",
+            "click Main/Quests/Quest2/Abandon", "wait 1", "show Main/Quests")));
+        Assert.Equal("Win 5 common fights", abandon[0]["Quest1/TextHolder/Text"]);
+        Assert.Equal("5/0", abandon[0]["Quest1/TextHolder/ProgressHold/Progress"]);
+        Assert.Equal("50", abandon[0]["Quest1/TextHolder/GoldHold/Gold"]);
+        Assert.Equal("1", abandon[0]["Quest1/TextHolder/DCHold/DC"]);
+        Assert.Equal("Win a dungeon fight", abandon[0]["Quest2/TextHolder/Text"]);
+        Assert.Equal("Win 5 common fights", abandon[1]["Quest1/TextHolder/Text"]);
+        Assert.Equal("Win 3 PvP fights", abandon[1]["Quest2/TextHolder/Text"]);
+        Assert.Equal("", abandon[1]["Quest3/TextHolder/Text"]);
+        Assert.Equal(new[] { "Win 5 common fights", "Win 3 PvP fights" }, Read(() => c.Quests.Select(q => q.Text).ToArray()));
 
-        var shows = Shows(screen);
-        Assert.Equal("Win 5 common fights", shows[0]["Quest1/TextHolder/Text"]);
-        Assert.Equal("5/0", shows[0]["Quest1/TextHolder/ProgressHold/Progress"]);
-        Assert.Equal("50", shows[0]["Quest1/TextHolder/GoldHold/Gold"]);
-        Assert.Equal("1", shows[0]["Quest1/TextHolder/DCHold/DC"]);
-        Assert.Equal("Win 3 PvP fights", shows[0]["Quest3/TextHolder/Text"]);
-        Assert.Equal("Win a dungeon fight", shows[1]["Quest1/TextHolder/Text"]);
-        Assert.Equal("Win 3 PvP fights", shows[1]["Quest2/TextHolder/Text"]);
-        Assert.Equal("", shows[1]["Quest3/TextHolder/Text"]);
-        Assert.Equal(new[] { "Win a dungeon fight", "Win 3 PvP fights" }, Read(() => c.Quests.Select(q => q.Text).ToArray()));
+        // A won common fight moves its quest on; the dungeon win ends its quest and pays 100 gold and 2 coins.
+        var progress = Shows(Play.Run(LogIn(winner, "click Main/TabBar/Locations", "wait 1", "click Main/Locations/Common/Fight",
+            "wait 6", "click OfflinePvM_GUI/Back", "click Main/TabBar/Quests", Load, "show Main/Quests",
+            "click Main/TabBar/Locations", "click Main/Locations/DungeonTab", "wait 1", "click Main/Locations/Dungeon/Fight",
+            "wait 6", "click OfflinePvM_GUI/Back", "click Main/TabBar/Quests", Load, "show Main")));
+        Assert.Equal("5/1", progress[0]["Quest1/TextHolder/ProgressHold/Progress"]);
+        Assert.Equal("Win a dungeon fight", progress[0]["Quest2/TextHolder/Text"]);
+        Assert.Equal("Win 5 common fights", progress[1]["Quest1/TextHolder/Text"]);
+        Assert.Equal("Win 3 PvP fights", progress[1]["Quest2/TextHolder/Text"]);
+        Assert.Equal("", progress[1]["Quest3/TextHolder/Text"]);
+        // 100 + 100 gold; 10 coins - 3 for the dungeon + 2.
+        Assert.Equal("200", progress[1]["Main/Header/Gold"]);
+        Assert.Equal("9", progress[1]["Main/Header/DungeonCoins"]);
+        Assert.Equal((200, 9), Read(() => (winner.Gold, winner.DungeonCoin)));
     }
 
     [Fact]
     public void J13_LotteryWheel_SpinsAndGrantsThePrizeItStopsOn()
     {
+        // Full of action points: an action point prize leaves them at the maximum.
         var c = NewCharacter("Lucky");
 
         var screen = Play.Run(LogIn(c, "click Main/TabBar/Spin", Load, "show Main/Spin/Spins",
-            "click Main/Spin/SpinButton", "wait 8", "trigger Main/Spin/Pointer Main/Spin/Wheel/Slots/Slot1", Load,
-            "click Main/TabBar/Character", Load, "show Main/Header/Gold", "click Main/TabBar/Spin", Load, "show Main/Spin/Spins"));
+            "click Main/Spin/SpinButton", "wait 6", Load,
+            "click Main/TabBar/Character", Load, "show Main/Header", "click Main/TabBar/Home", "wait 1", "show Main/Home/ActionPoints",
+            "click Main/TabBar/Spin", Load, "show Main/Spin/Spins"));
 
         var shows = Shows(screen);
         Assert.Equal("1", shows[0]["Main/Spin/Spins/Text"]);
-        Assert.Equal("150", shows[1]["Main/Header/Gold"]);
-        Assert.Equal("0", shows[2]["Main/Spin/Spins/Text"]);
-        Assert.DoesNotContain("error:", screen.Output);
+        Assert.Equal("0", shows[3]["Main/Spin/Spins/Text"]);
+        Assert.DoesNotContain("Exception", screen.Output);
         lock (State.Sync)
         {
             Assert.Equal(0, c.Spins);
-            Assert.Equal(150, c.Gold);
+            Assert.Equal(Character.MaxActionPoints, c.ActionPoint);
+            Assert.Equal(c.Gold.ToString(), shows[1]["Main/Header/Gold"]);
+            Assert.Equal(c.DungeonCoin.ToString(), shows[1]["Main/Header/DungeonCoins"]);
+            Assert.Equal("10", shows[2]["Main/Home/ActionPoints/Text"]);
+            // The prize, learnt from what changed: one slot's kind and amount (action points: nothing changed).
+            var gained = new Dictionary<string, int> { ["Gold"] = c.Gold - 100, ["DungeonCoin"] = c.DungeonCoin - 10, ["ActionPoint"] = 0 };
+            Assert.Contains(Enumerable.Range(0, StandInServer.PrizeKinds.Length), slot =>
+                gained.All(g => g.Value == (g.Key == StandInServer.PrizeKinds[slot] && g.Key != "ActionPoint" ? StandInServer.PrizeAmounts[slot] : 0)));
         }
     }
 
