@@ -31,10 +31,10 @@ public class APTimer : MonoBehaviour
 		datasend.Add("actionPoint");
 
         var response = Server.Server.sendRequest(Server.Page.Timelimit, Server.Option.get, datasend, GameLogic.userName);
-		timerCount = Int32.Parse (response.Values.ToString());
 
 		if (response.Status == 1)
         {
+            timerCount = Int32.Parse (response.Values.ToString());
             Debug.Log ("Sikeres AP Timer Lekeres: " + timerCount);
 		} else {
             Debug.Log("AP Timer Hiba: " + response.Error);
@@ -51,7 +51,7 @@ public class APTimer : MonoBehaviour
 		var timeSpan = TimeSpan.FromSeconds (sec);
 
 		if (sec >= 1) {
-			var timeAnswer = string.Format ("{1:D2}:{2:D2}",timeSpan.Hours,timeSpan.Minutes,timeSpan.Seconds,timeSpan.Milliseconds);
+			var timeAnswer = string.Format ("{1:D2}:{2:D2}",timeSpan.Hours,(int)timeSpan.TotalMinutes,timeSpan.Seconds,timeSpan.Milliseconds);
 			return timeAnswer;
 		} else {
 			var timeAnswer = "Full";

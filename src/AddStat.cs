@@ -8,11 +8,11 @@ public class AddStat : MonoBehaviour {
 	public static Dictionary<string,int> periodicStats = new Dictionary<string, int>();
 
 	void Start () {
-		periodicStats.Add ("str", 0);
-		periodicStats.Add ("agi", 0);
-		periodicStats.Add ("dex", 0);
-		periodicStats.Add ("sta", 0);
-		periodicStats.Add ("cri", 0);
+		periodicStats ["str"] = 0;
+		periodicStats ["agi"] = 0;
+		periodicStats ["dex"] = 0;
+		periodicStats ["sta"] = 0;
+		periodicStats ["cri"] = 0;
 	}
 
 

@@ -13,8 +13,8 @@ public class CheckInternetAccess : MonoBehaviour {
 		StartCoroutine(checkNET ());
 	}
 	
-	void setCanvas () {
-		isConnection = CheckForInternetConnection ();
+	void setCanvas (bool connection) {
+		isConnection = connection;
 		if (isConnection) {
 			connectionCanvas.enabled = false;}
 		else {connectionCanvas.enabled = true;}
@@ -28,7 +28,12 @@ public class CheckInternetAccess : MonoBehaviour {
 					return true;}}} catch {return false;}}
 	
 	private IEnumerator checkNET (){
-		setCanvas ();
+		// The download runs off the main thread, so a slow or missing network does not freeze the frames.
+		var check = System.Threading.Tasks.Task.Run (() => CheckForInternetConnection ());
+		while (!check.IsCompleted) {
+			yield return null;
+		}
+		setCanvas (check.Result);
 		yield return new WaitForSeconds(6f);
 		StartCoroutine (checkNET ());
 	}

@@ -12,6 +12,10 @@ public class DataManager : MonoBehaviour {
 		                                                            GameLogic.characterName,GameLogic.userName);
 		
 		Dictionary<string, string> dict = SpinResponse.Values_prop as Dictionary<string, string>;
+		if (SpinResponse.Status != 1 || dict == null) {
+			Debug.Log ("Spin Hiba: " + SpinResponse.Error);
+			return;
+		}
 		GameLogic.spendables["spin"] = Int32.Parse(dict["SpinNumber"]);
 
 		Debug.Log ("MEGHIVTAM EZT A SZART ES SPIN = " + dict["SpinNumber"]);

@@ -85,8 +85,8 @@ public class GameLogic : MonoBehaviour
         // Both objects must exist in the scene by these exact names, or Find returns null and this
         // line throws.
         playerPortDict = playerPort.GetComponent<Portrait>().dict;
-        // Uses Add, not the indexer, so a second GameLogic starting in the same session throws on
-        // duplicate keys, because the dictionaries are static.
+        // The dictionaries are static, so a second GameLogic in the same session finds them filled
+        // and addDict leaves them as they are.
         addDict();
 
 
@@ -114,6 +114,10 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     private void addDict()
     {
+        if (stats.Count > 0)
+        {
+            return;
+        }
 
         characterpoints.Add("damage", 0);
         characterpoints.Add("speed", 0);
@@ -250,8 +254,8 @@ public class GameLogic : MonoBehaviour
     #region Character Points
 
     /// <summary>
-    /// Turns the attributes into combat values. Each attribute counts as stats plus plusStats, and
-    /// stats already includes plusStats, so item bonuses count twice.
+    /// Turns the attributes into combat values. Each attribute counts as stats (the base value)
+    /// plus plusStats (the worn items' bonuses).
     /// </summary>
     private void GetValuesFromStats()
     {
@@ -303,11 +307,11 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     private void GetStats()
     {
-        stats["Strange"] = playerBase["baseStr"] + plusStats["Strange"];
-        stats["Agility"] = playerBase["baseAgi"] + plusStats["Agility"];
-        stats["Dexterity"] = playerBase["baseDex"] + plusStats["Dexterity"];
-        stats["Stamina"] = playerBase["baseSta"] + plusStats["Stamina"];
-        stats["Critic"] = playerBase["baseCri"] + plusStats["Critic"];
+        stats["Strange"] = playerBase["baseStr"];
+        stats["Agility"] = playerBase["baseAgi"];
+        stats["Dexterity"] = playerBase["baseDex"];
+        stats["Stamina"] = playerBase["baseSta"];
+        stats["Critic"] = playerBase["baseCri"];
     }
     #endregion
 

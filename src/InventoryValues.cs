@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,14 +42,14 @@ public class InventoryValues : MonoBehaviour
 	{
 		// Every wear slot must hold a parsable "Gear"; empty slots hold "0" after padding, so 10 +
 		// 0 + 5 + 0 + 0 + 0 + 0 + 20 gives 35.
-		float gear = float.Parse(shoes.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(leg.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(shoulders.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(helmet.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(chest.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(cape.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(offHand.GetComponent<WearSlot>().itemDatas["Gear"]) +
-					 float.Parse(mainHand.GetComponent<WearSlot>().itemDatas["Gear"]);
+		float gear = float.Parse(shoes.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(leg.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(shoulders.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(helmet.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(chest.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(cape.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(offHand.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture) +
+					 float.Parse(mainHand.GetComponent<WearSlot>().itemDatas["Gear"], CultureInfo.InvariantCulture);
 		return gear;	
 	}
 	#endregion

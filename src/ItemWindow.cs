@@ -117,8 +117,9 @@ public class ItemWindow : MonoBehaviour
             equipButtonColor.a = 0.5f;
             equipButton.color = equipButtonColor;
             equipText.color = equipButtonColor;
-            itemImage.color = equipButtonColor;
-            rarityBase.color = equipButtonColor;
+            // A frame or picture that updateRarity or updateItemImage hid stays hidden.
+            if (itemImage.color.a > 0) { itemImage.color = equipButtonColor; }
+            if (rarityBase.color.a > 0) { rarityBase.color = equipButtonColor; }
             Color textColor = new Color(1, 0, 0);
             sideVarText[0].color = textColor;
         }
@@ -128,8 +129,8 @@ public class ItemWindow : MonoBehaviour
             equipButtonColor.a = 1f;
             equipButton.color = equipButtonColor;
             equipText.color = equipButtonColor;
-            itemImage.color = equipButtonColor;
-            rarityBase.color = equipButtonColor;
+            if (itemImage.color.a > 0) { itemImage.color = equipButtonColor; }
+            if (rarityBase.color.a > 0) { rarityBase.color = equipButtonColor; }
             sideVarText[0].color = Values.casualCommonColor;
         }
     }

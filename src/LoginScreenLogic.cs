@@ -135,7 +135,12 @@ public class LoginScreenLogic : MonoBehaviour
 			GameLogic.userName = username;
 			if(Server.Server.Status == 1) {
 				PlayerPrefs.SetString("username", username);
-				PlayerPrefs.SetString("password", password);
+				if(remember.isOn) {
+					PlayerPrefs.SetString("password", password);
+				}
+				else {
+					PlayerPrefs.DeleteKey("password");
+				}
 				GameLogic.characterName = response["CharacterName"];
 				StartCoroutine(loadLevel("test1"));
 				Debug.Log("karakter nev: " + response["CharacterName"]);

@@ -87,6 +87,7 @@ public class PVPEnemyDataRequest : MonoBehaviour {
 				{
 					PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Life" ] += float.Parse( dict["Life"] );
 					PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Block" ] += float.Parse( dict["Block"]);
+					PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Armor" ] += float.Parse( dict["Armor"]);
 					
 					PVPEnemyDatabase.pvpEnemyPlusStats[ "Strange" ] += float.Parse( dict["Strange"] );
 					PVPEnemyDatabase.pvpEnemyPlusStats[ "Agility" ] += float.Parse( dict["Agility"] );
@@ -99,19 +100,21 @@ public class PVPEnemyDataRequest : MonoBehaviour {
 						PVPEnemyDatabase.pvpEnemyPlusCharPoints[ dict["WhichCharactersValue"] ] += float.Parse( dict["CharactersValue"]);
 					}
 				}
-				
-				PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Life" ] += float.Parse( dict["Life"] );
-				PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Armor" ] += float.Parse( dict["Armor"]);
-				
-				PVPEnemyDatabase.pvpEnemyPlusStats[ "Strange" ] += float.Parse( dict["Strange"] );
-				PVPEnemyDatabase.pvpEnemyPlusStats[ "Agility" ] += float.Parse( dict["Agility"] );
-				PVPEnemyDatabase.pvpEnemyPlusStats[ "Dexterity" ] += float.Parse( dict["Dexterity"] );
-				PVPEnemyDatabase.pvpEnemyPlusStats[ "Stamina" ] += float.Parse( dict["Stamina"] );
-				PVPEnemyDatabase.pvpEnemyPlusStats[ "Critic" ] += float.Parse( dict["Critic"] );
-				
-				if( dict.ContainsKey("CharactersValue") )
+				else
 				{
-					PVPEnemyDatabase.pvpEnemyPlusCharPoints[ dict["WhichCharactersValue"] ] += float.Parse( dict["CharactersValue"]);
+					PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Life" ] += float.Parse( dict["Life"] );
+					PVPEnemyDatabase.pvpEnemyPlusCharPoints[ "Armor" ] += float.Parse( dict["Armor"]);
+				
+					PVPEnemyDatabase.pvpEnemyPlusStats[ "Strange" ] += float.Parse( dict["Strange"] );
+					PVPEnemyDatabase.pvpEnemyPlusStats[ "Agility" ] += float.Parse( dict["Agility"] );
+					PVPEnemyDatabase.pvpEnemyPlusStats[ "Dexterity" ] += float.Parse( dict["Dexterity"] );
+					PVPEnemyDatabase.pvpEnemyPlusStats[ "Stamina" ] += float.Parse( dict["Stamina"] );
+					PVPEnemyDatabase.pvpEnemyPlusStats[ "Critic" ] += float.Parse( dict["Critic"] );
+				
+					if( dict.ContainsKey("CharactersValue") )
+					{
+						PVPEnemyDatabase.pvpEnemyPlusCharPoints[ dict["WhichCharactersValue"] ] += float.Parse( dict["CharactersValue"]);
+					}
 				}
 			}
 			else {

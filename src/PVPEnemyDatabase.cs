@@ -133,10 +133,10 @@ public class PVPEnemyDatabase : MonoBehaviour {
 	
 	private static void GetStats()
 	{
-		pvpEnemyStats["Strange"] = pvpEnemyBaseStr+pvpEnemyPlusStats["Strange"];
-		pvpEnemyStats["Agility"] = pvpEnemyBaseAgi+pvpEnemyPlusStats["Agility"];
-		pvpEnemyStats["Dexterity"] = pvpEnemyBaseDex+pvpEnemyPlusStats["Dexterity"];
-		pvpEnemyStats["Stamina"] = pvpEnemyBaseSta+pvpEnemyPlusStats["Stamina"];
-		pvpEnemyStats["Critic"] =pvpEnemyBaseCri+pvpEnemyPlusStats["Critic"];
+		pvpEnemyStats["Strange"] = pvpEnemyBaseStr;
+		pvpEnemyStats["Agility"] = pvpEnemyBaseAgi;
+		pvpEnemyStats["Dexterity"] = pvpEnemyBaseDex;
+		pvpEnemyStats["Stamina"] = pvpEnemyBaseSta;
+		pvpEnemyStats["Critic"] =pvpEnemyBaseCri;
 	}
 }

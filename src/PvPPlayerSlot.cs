@@ -102,7 +102,7 @@ public class PvPPlayerSlot : MonoBehaviour {
         yield return new WaitForSeconds(1f);
 
         // ha betölt a ranklista és hirtelen lekapcsolodik, akkor nem fog eltünni
-        if (MultiThreadingManager.canPVP && playerSlotDict["Level"] == null) {
+        if (MultiThreadingManager.canPVP && (playerSlotDict == null || playerSlotDict["Level"] == null)) {
             Destroy(gameObject);
         }
     }

@@ -35,10 +35,10 @@ public class PvPTimer : MonoBehaviour {
 		datasend.Add("pvp");
 
         var response = Server.Server.sendRequest(Server.Page.Timelimit, Server.Option.get, datasend, GameLogic.userName);
-        timerCount = Int32.Parse(response.Values.ToString());
 
         if (response.Status == 1)
         {
+            timerCount = Int32.Parse(response.Values.ToString());
             Debug.Log("Sikeres PvP Timer Lekeres");
         }
         else
@@ -58,7 +58,7 @@ public class PvPTimer : MonoBehaviour {
 
 			// Renders seconds as minutes:seconds, so 61 gives "01:01".
 			if (sec >= 1) {
-				var timeAnswer = string.Format ("{1:D2}:{2:D2}",timeSpan.Hours,timeSpan.Minutes,timeSpan.Seconds,timeSpan.Milliseconds);
+				var timeAnswer = string.Format ("{1:D2}:{2:D2}",timeSpan.Hours,(int)timeSpan.TotalMinutes,timeSpan.Seconds,timeSpan.Milliseconds);
 				return timeAnswer;
 			} else {
 				var timeAnswer = "Ready";

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class QuestSlot : MonoBehaviour {
 
-    public Dictionary<string, string> questDict = new Dictionary<string, string>();
+    public Dictionary<string, string> questDict;
 
     private Text text, progress, gold, dungeonCoin;
 

@@ -49,9 +49,8 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
 
     public void updateRarity() {
         if (itemDatas != null) {
-            if (itemDatas.ContainsKey("Id")) {
-                // Id 0 means an empty slot here; the frame is then left unchanged, while a missing
-                // Id hides it.
+            // Id 0 means an empty slot here; it hides the frame, as a missing Id does.
+            if (itemDatas.ContainsKey("Id") && int.Parse(itemDatas["Id"]) != 0) {
                 if (int.Parse(itemDatas["Id"]) != 0) {
 
                     // szint ellenőrzés
@@ -99,7 +98,7 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
 
     public void updateItemImage() {
         if (itemDatas != null) {
-            if (itemDatas.ContainsKey("Id")) {
+            if (itemDatas.ContainsKey("Id") && int.Parse(itemDatas["Id"]) != 0) {
                 if (int.Parse(itemDatas["Id"]) != 0) {
 
                     // szint ellenőrzés
@@ -206,8 +205,8 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
                     }
                 }
             } else {
-                // A slot without an Id gets the first armour sprite made transparent, so it shows
-                // nothing.
+                // A slot without an item (no Id, or Id 0) gets the first armour sprite made
+                // transparent, so it shows nothing.
                 itemImage.sprite = itemSprite[0];
                 itemImage.color = transpColor;
             }

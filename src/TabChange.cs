@@ -16,6 +16,10 @@ public class TabChange : MonoBehaviour {
 
     public static string currentTab;
 
+    // Whether a countdown is already running, so a click does not start a second one beside it.
+    private bool countingTimers;
+    private bool countingApTimer;
+
     void Start() {
         tabChange = this;
 
@@ -44,9 +48,10 @@ public class TabChange : MonoBehaviour {
         if (name == "tab1") {
             MultiThreadingManager.CharacterThread.GetData();
             tabChangeLogic(name);
-            // A new countdown starts on every tab1 click, so repeat clicks run several and the AP
-            // timer drops faster.
-            StartCoroutine(countApTimer());
+            // Started only when none runs, so repeat clicks do not make the AP timer drop faster.
+            if (!countingApTimer) {
+                StartCoroutine(countApTimer());
+            }
         }
 
         if (name == "tab2") {
@@ -66,7 +71,7 @@ public class TabChange : MonoBehaviour {
             tabChangeLogic(name);
 
             // Below level 5 no countdown is started from this tab.
-            if (GameLogic.playerBase["Level"] >= 5) {
+            if (GameLogic.playerBase["Level"] >= 5 && !countingTimers) {
                 StartCoroutine(countTimers());
             }
         }
@@ -86,7 +91,9 @@ public class TabChange : MonoBehaviour {
         if (name == "tab7") {
             MultiThreadingManager.LocationsThread.GetData();
             tabChangeLogic(name);
-            StartCoroutine(countTimers());
+            if (!countingTimers) {
+                StartCoroutine(countTimers());
+            }
         }
     }
 
@@ -250,6 +257,7 @@ public class TabChange : MonoBehaviour {
     /// are.
     /// </summary>
     private IEnumerator countTimers() {
+        countingTimers = true;
         yield return new WaitForSeconds(1);
 
         if (Timers.comTimer >= 1) {
@@ -268,10 +276,13 @@ public class TabChange : MonoBehaviour {
         // shown.
         if (tabs[7].active) {
             StartCoroutine(countTimers());
+        } else {
+            countingTimers = false;
         }
     }
 
     private IEnumerator countApTimer() {
+        countingApTimer = true;
         yield return new WaitForSeconds(1);
 
         if (Timers.apTimer >= 1) {
@@ -281,6 +292,8 @@ public class TabChange : MonoBehaviour {
         // The AP timer counts only while tab1 is visible.
         if (tabs[0].active) {
             StartCoroutine(countApTimer());
+        } else {
+            countingApTimer = false;
         }
     }
 

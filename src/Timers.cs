@@ -74,9 +74,8 @@ public class Timers : MonoBehaviour {
         TimeSpan t = TimeSpan.FromSeconds(sec);
 
         if (sec >= 1) {
-            // Only minutes and seconds are shown, so 3725 seconds reads 02:05 and whole hours are
-            // dropped.
-            string convertAnswer = string.Format("{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds, t.Milliseconds);
+            // Whole minutes and seconds are shown, so 3725 seconds reads 62:05.
+            string convertAnswer = string.Format("{1:D2}:{2:D2}", t.Hours, (int)t.TotalMinutes, t.Seconds, t.Milliseconds);
             return convertAnswer;
         }
 

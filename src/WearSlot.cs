@@ -221,6 +221,7 @@ public class WearSlot : MonoBehaviour, IPointerClickHandler {
 				if (itemDatas["Type"]=="Shield"){
 					GameLogic.plusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
 					GameLogic.plusCharPoints["Block"] += float.Parse (itemDatas["Block"]);
+					GameLogic.plusCharPoints["Armor"] += float.Parse (itemDatas["Armor"]);
 					
 					GameLogic.plusStats["Strange"] += float.Parse (itemDatas["Strange"]);
 					GameLogic.plusStats["Agility"] += float.Parse (itemDatas["Agility"]);
@@ -232,20 +233,20 @@ public class WearSlot : MonoBehaviour, IPointerClickHandler {
 					{
 						GameLogic.plusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
 					}
-				}
+				} else {
+					GameLogic.plusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
+					GameLogic.plusCharPoints["Armor"] += float.Parse (itemDatas["Armor"]);
 				
-				GameLogic.plusCharPoints["Life"] += float.Parse (itemDatas["Life"]);
-				GameLogic.plusCharPoints["Armor"] += float.Parse (itemDatas["Armor"]);
+					GameLogic.plusStats["Strange"] += float.Parse (itemDatas["Strange"]);
+					GameLogic.plusStats["Agility"] += float.Parse (itemDatas["Agility"]);
+					GameLogic.plusStats["Dexterity"] += float.Parse (itemDatas["Dexterity"]);
+					GameLogic.plusStats["Stamina"] += float.Parse (itemDatas["Stamina"]);
+					GameLogic.plusStats["Critic"] += float.Parse (itemDatas["Critic"]);
 				
-				GameLogic.plusStats["Strange"] += float.Parse (itemDatas["Strange"]);
-				GameLogic.plusStats["Agility"] += float.Parse (itemDatas["Agility"]);
-				GameLogic.plusStats["Dexterity"] += float.Parse (itemDatas["Dexterity"]);
-				GameLogic.plusStats["Stamina"] += float.Parse (itemDatas["Stamina"]);
-				GameLogic.plusStats["Critic"] += float.Parse (itemDatas["Critic"]);
-				
-				if (itemDatas.ContainsKey("CharactersValue"))
-				{
-					GameLogic.plusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
+					if (itemDatas.ContainsKey("CharactersValue"))
+					{
+						GameLogic.plusCharPoints[itemDatas["WhichCharactersValue"]] += float.Parse (itemDatas["CharactersValue"]);
+					}
 				}
 			} else {
 				GameLogic.plusCharPoints["Damage"] += float.Parse (itemDatas["Damage"]);

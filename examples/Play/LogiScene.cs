@@ -18,6 +18,7 @@ namespace Play
             screenData.login_username_inpt = Field(login, "Username_l");
             screenData.login_password_inpt = Field(login, "Password_l");
             logic.remember = Obj("Remember", login).AddComponent<Toggle>();
+            logic.remember.isOn = true;
             logic.loginErrorText = Txt(login, "ErrorText");
             Btn(login, "LoginButton", logic.callLogin, "Log in");
             Btn(login, "CreateAccount", logic.CreateAccount_Button, "Create account");

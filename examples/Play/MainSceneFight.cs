@@ -37,7 +37,7 @@ namespace Play
             var ancient = Obj("AncientGraveyard").AddComponent<AncientGraveyard>();
             ancient.LocationType = "dungeon";
             ancient.minimumLevel = 1;
-            ancient.enemies.AddRange(new[] { Foe("Skeleton", "DungeonEnemy", 1, 10), Foe("Ghoul", "DungeonEnemy", 1, 12), Foe("Lich", "DungeonEnemy", 4, 40) });
+            ancient.enemies.AddRange(new[] { Foe("Skeleton", "DungeonEnemy", 1, 10), Foe("Ghoul", "DungeonEnemy", 3, 12), Foe("Lich", "DungeonEnemy", 4, 40) });
 
             var crypt = Obj("TheGraveyardCrypt").AddComponent<TheGraveyardCript>();
             crypt.LocationType = "dungeon";
@@ -63,9 +63,9 @@ namespace Play
             e.enemySpeedM = 0;
             e.enemyHitChance = 5;
             e.enemyHitChanceM = 0;
-            e.enemyBlock = 0;
-            e.enemyCritHitChance = 0;
-            e.enemyCritBlockChance = 0;
+            e.enemyBlock = 4;
+            e.enemyCritHitChance = 20;
+            e.enemyCritBlockChance = 10;
             e.enemyCritBonus = 0;
             return e;
         }

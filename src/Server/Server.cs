@@ -21,14 +21,16 @@ namespace Server
         {
             try
             {
-                WebClient client = new WebClient();
-                string adress = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game-backend.example/beta2fast/RPG_Server/";
-                var formData = new NameValueCollection();
-                formData["request78bt"] = jsonString;
-                var result1 = client.UploadValues(adress, formData);
+                using (WebClient client = new WebClient())
+                {
+                    string adress = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-backend.example/beta2fast/RPG_Server/";
+                    var formData = new NameValueCollection();
+                    formData["request78bt"] = jsonString;
+                    var result1 = client.UploadValues(adress, formData);
 
-                var result2 = System.Text.Encoding.UTF8.GetString(result1);
-                return result2;
+                    var result2 = System.Text.Encoding.UTF8.GetString(result1);
+                    return result2;
+                }
             }
             catch (WebException e)
             {

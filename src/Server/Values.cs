@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Server
@@ -12,7 +13,7 @@ namespace Server
 
             if (isEmpty(values))
             { return null; }
-            else if (isSimpleDataStructure(values, ",") && isSimpleDataStructure(values, "{"))
+            else if (isSimpleDataStructure(values, ",") && isSimpleDataStructure(values, "{") && !isArray(values))
             {
                 values = values.Trim();
 
@@ -20,9 +21,8 @@ namespace Server
                 if (int.TryParse(values, out intTemp))
                 { return intTemp; }
 
-                values = values.Replace(".", ",");
                 float floatTemp;
-                if (float.TryParse(values, out floatTemp))
+                if (float.TryParse(values, NumberStyles.Float, CultureInfo.InvariantCulture, out floatTemp))
                 { return floatTemp; }
 
                 return values;
@@ -122,7 +122,7 @@ namespace Server
             values = values.Substring(fIndex + 1);
             values = values.Substring(0, lIndex - 1);
 
-            string[] splitedValues = values.Split(',');
+            string[] splitedValues = values.Trim() == string.Empty ? new string[0] : values.Split(',');
 
             for (int i = 0; i < splitedValues.Length; i++)
             {
@@ -163,7 +163,7 @@ namespace Server
             { return null; }
 
             values = values.Substring(fIndex + 1);
-            values = values.Substring(0, lIndex - 1);
+            values = values.Substring(0, lIndex - fIndex - 1);
 
             values = myReplace(values, "],", "];");
             values = myReplace(values, "},", "};");
@@ -205,13 +205,15 @@ namespace Server
             { return null; }
 
             values = values.Substring(fIndex + 1);
-            values = values.Substring(0, lIndex - 1);
+            values = values.Substring(0, lIndex - fIndex - 1);
 
             string[] splitedValues = values.Split(',');
 
             for (int i = 0; i < splitedValues.Length; i++)
             {
                 string[] mySplit = splitedValues[i].Split(':');
+                if (mySplit.Length < 2)
+                { continue; }
                 string kei = mySplit[0].Trim();
                 string value = mySplit[1].Trim();
                 tempDict.Add(kei, value);
@@ -344,7 +346,14 @@ namespace Server
 
             for (int i = 0; i < temp.Count; i++)
             {
-                stringValue += objectToDictionary(temp[i]) + ",";
+                if (i != temp.Count - 1)
+                {
+                    stringValue += objectToDictionary(temp[i]) + ",";
+                }
+                else
+                {
+                    stringValue += objectToDictionary(temp[i]);
+                }
             }
             stringValue += "]";
 

@@ -24,7 +24,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Keys kept in memory for the run. When UNITY_PLAYERPREFS names a file, the keys are read from it at first
-    /// use and written to it (as a JSON object) on each Set, the way Unity keeps them on the device.
+    /// use and written to it (as a JSON object) on each Set or DeleteKey, the way Unity keeps them on the device.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -45,6 +45,7 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static void SetInt(string key, int value) => Set(key, value);
+        public static void DeleteKey(string key) => Set(key, null);
 
         static string FilePath => Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
 
@@ -52,7 +53,8 @@ namespace UnityEngine
         {
             lock (gate)
             {
-                Keys()[key] = value;
+                if (value == null) Keys().Remove(key);
+                else Keys()[key] = value;
                 var path = FilePath;
                 if (string.IsNullOrEmpty(path)) return;
                 File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(keys));

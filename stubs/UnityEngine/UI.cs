@@ -37,9 +37,12 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : MonoBehaviour
+    /// <summary>A tap flips isOn, as on the device.</summary>
+    public class Toggle : MonoBehaviour, EventSystems.IPointerClickHandler
     {
         public bool isOn { get; set; }
+
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { isOn = !isOn; }
     }
 }
 

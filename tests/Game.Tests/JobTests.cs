@@ -120,11 +120,16 @@ public class JobTests
             Assert.Equal(new[] { "Wrong username or password.", "Please fill in the username and the password." }, second.All("Logi/Login/ErrorText"));
             Assert.DoesNotContain("Exception", second.Output);
 
-            var third = Play.RunWith(prefs, "show Logi", "click Logi/Login/LoginButton", "wait 2", "click Main/TabBar/Character", "wait 1", "show Main/Character/Name");
+            // Remember is ticked at first; unticked, the login keeps the name and forgets the password.
+            var third = Play.RunWith(prefs, "show Logi", "click Logi/Login/Remember", "click Logi/Login/LoginButton", "wait 2",
+                "click Main/TabBar/Character", "wait 1", "show Main/Character/Name");
             Assert.Equal(withCharacter.UserName, third["Logi/Login/Username_l"]);
             Assert.Equal(Password, third["Logi/Login/Password_l"]);
             Assert.Equal(new[] { "Logi", "test1" }, third.Scenes);
             Assert.Equal(withCharacter.Name, third["Main/Character/Name"]);
+            var fourth = Play.RunWith(prefs, "show Logi");
+            Assert.Equal(withCharacter.UserName, fourth["Logi/Login/Username_l"]);
+            Assert.Equal("", fourth["Logi/Login/Password_l"]);
         }
         finally
         {
@@ -176,11 +181,15 @@ public class JobTests
     public void J04_CharacterSheet_ShowsServerValuesGearAndLevelsUp()
     {
         var helmet = Item("Helmet", 1, 12, 30, gear: 40, strength: 7);
+        var shield = Item("Wheel Wooden Shield", 1, 3, 40);
+        shield["Type"] = "Shield";
+        shield["Block"] = "5";
         var c = NewCharacter("Sheet", c =>
         {
             c.Level = 10; c.Xp = 65; c.Gold = 777; c.DungeonCoin = 12; c.StatPoints = 0;
             c.Strength = 20; c.Stamina = 15;
             c.Wear["Helmet"] = helmet;
+            c.Wear["Offhand"] = shield;
         });
 
         var screen = Play.Run(LogIn(c, "show Main/Home/Level", "click Main/TabBar/Character", "wait 2", "show Main"));
@@ -194,9 +203,9 @@ public class JobTests
         Assert.Equal("20", screen["Main/Character/Strength/Base"]);
         Assert.Equal("7", screen["Main/Character/Strength/Plus"]);
         Assert.Equal("15", screen["Main/Character/Stamina/Base"]);
-        Assert.Equal("12", screen["Main/Character/Armor"]);
-        // (20 + 7 + 7) * 6 + 15 * 15 + 30: worn strength counts twice, as GameLogic adds it.
-        Assert.Equal("459", screen["Main/Character/Life"]);
+        Assert.Equal("15", screen["Main/Character/Armor"]);
+        // (20 + 7) * 6 + 15 * 15 + 30 + 40: each worn bonus counts once, the shield's too.
+        Assert.Equal("457", screen["Main/Character/Life"]);
         Assert.Equal("777", screen["Main/Header/Gold"]);
         Assert.Equal("12", screen["Main/Header/DungeonCoins"]);
         Assert.Equal("5", screen["Main/Character/StatPoints"]);
@@ -248,23 +257,24 @@ public class JobTests
         {
             c.ActionPoint = 5;
             c.ApRefillFrom = DateTime.UtcNow;
-            c.CooldownEnds["common"] = DateTime.UtcNow.AddSeconds(600);
+            c.CooldownEnds["common"] = DateTime.UtcNow.AddSeconds(3900);
         });
         string[] tabs = { "Character", "Inventory", "Locations", "PvP", "Quests", "Spin", "Premium", "Home", "About" };
 
-        var screen = Play.Run(LogIn(c, new[] { "show Main", "wait 5", "show Main/Header" }
+        var screen = Play.Run(LogIn(c, new[] { "show Main", "click Main/TabBar/Home", "click Main/TabBar/Home", "wait 5", "show Main/Header" }
             .Concat(tabs.SelectMany(t => new[] { "click Main/TabBar/" + t, "wait 1", "show Main" }))
             .Concat(new[]
             {
-                "click Main/TabBar/Character", Load, "show Main/Character/ApTimer", "wait 5", "show Main/Character/ApTimer",
+                "click Main/TabBar/Character", "click Main/TabBar/Character", "click Main/TabBar/Character", Load,
+                "show Main/Character/ApTimer", "wait 5", "show Main/Character/ApTimer",
                 "click Main/TabBar/Locations", "click Main/Locations/DungeonTab", "wait 0.5", "show Main",
                 "click Main/TabBar/Premium", "click Main/Premium/PremiumTab", "wait 0.5", "show Main/Premium",
             }).ToArray()));
 
         var shows = Shows(screen);
         string common = shows[0]["Main/Header/CommonTimer"];
-        // Counted down on the client since the login and on the server.
-        Assert.InRange(Seconds(common), 560, 600);
+        // Counted down on the client since the login and on the server; 65 minutes read 64:xx.
+        Assert.InRange(Seconds(common), 3860, 3900);
         Assert.Equal("Ready", shows[0]["Main/Header/DungeonTimer"]);
         Assert.Equal("Locked", shows[0]["Main/Home/PvPTimer"]);
         Assert.InRange(Seconds(shows[1]["Main/Header/CommonTimer"]), Seconds(common) - 6, Seconds(common) - 4);
@@ -366,6 +376,9 @@ public class JobTests
         Assert.Equal(c.Name, shows[0]["OfflinePvM_GUI/Player/Name"]);
         Assert.Contains(shows[0]["OfflinePvM_GUI/Enemy/Name"], new[] { "Wolf", "Boar", "Fox", "Spider", "Wisp", "Sprite" });
         Assert.Matches("^(-[0-9]+|Block)$", shows[0]["FightText(Clone)/Text"]);
+        // The host's enemies have block 4, crit hit 20 and crit block 10; the player 18 hit and 8 crit block.
+        Assert.Equal("89.0%", shows[0]["OfflinePvM_GUI/Player/HitChance"]);
+        Assert.Equal("18.0%", shows[0]["OfflinePvM_GUI/Enemy/CritChance"]);
         Assert.Equal("Back", shows[1]["OfflinePvM_GUI/Back/Text"]);
         Assert.Matches("^[0-9]+$", shows[2]["Main/Inventory/ItemWindow/Level/Value"]);
         lock (State.Sync)
@@ -386,19 +399,22 @@ public class JobTests
     {
         var c = NewCharacter("Delver");
 
-        var screen = Play.Run(LogIn(c, "click Main/TabBar/Locations", "click Main/Locations/DungeonTab", "wait 1",
-            "click Main/Locations/Dungeon/Fight", "wait 1", "show OfflinePvM_GUI", "wait 6", "show",
-            "click OfflinePvM_GUI/Back", "click Main/TabBar/Character", "wait 2", "show Main/Character/Exp"));
+        // At level 1 the Skeleton is the graveyard's only enemy (the Ghoul is level 3): it is fought twice.
+        string[] fight = { "click Main/TabBar/Locations", "click Main/Locations/DungeonTab", "wait 1",
+            "click Main/Locations/Dungeon/Fight", "wait 1", "show OfflinePvM_GUI" };
+        var screen = Play.Run(LogIn(c, fight.Concat(new[] { "wait 6", "show",
+            "click OfflinePvM_GUI/Back", "click Main/TabBar/Character", "wait 2", "show Main/Character/Exp" }).Concat(fight).ToArray()));
 
         var shows = Shows(screen);
-        Assert.Contains(shows[0]["OfflinePvM_GUI/Enemy/Name"], new[] { "Skeleton", "Ghoul" });
+        Assert.Equal("Skeleton", shows[0]["OfflinePvM_GUI/Enemy/Name"]);
+        Assert.Equal("Skeleton", shows[3]["OfflinePvM_GUI/Enemy/Name"]);
         Assert.Equal("Back", shows[1]["OfflinePvM_GUI/Back/Text"]);
         Assert.Equal("7", shows[1]["Main/Header/DungeonCoins"]);
         Assert.Equal("0 / 2", shows[2]["Main/Character/Exp"]);
         lock (State.Sync)
         {
-            // 10 - 3 for the fight, + 2 for the dungeon quest it ends.
-            Assert.Equal(9, c.DungeonCoin);
+            // 10 - 3 for the fight, + 2 for the dungeon quest it ends, - 3 for the second fight.
+            Assert.Equal(6, c.DungeonCoin);
             Assert.Equal(0, c.Xp);
             Assert.Single(c.Bag);
         }
@@ -442,6 +458,9 @@ public class JobTests
             c.Level = 45;
             c.Honor = 200;
             c.Wear["Chest"] = Item("Chest", 1, 5, 100);
+            c.Wear["Offhand"] = Item("Wheel Wooden Shield", 1, 3, 40);
+            c.Wear["Offhand"]["Type"] = "Shield";
+            c.Wear["Offhand"]["Block"] = "5";
         });
         int cooldown = State.CooldownSeconds;
         State.CooldownSeconds = 600;
@@ -452,9 +471,11 @@ public class JobTests
 
             var shows = Shows(screen);
             Assert.Equal(rival.Name, shows[0]["OfflinePvM_GUI/Enemy/Name"]);
-            // 10 strength * 6 + 10 stamina * 15, and the worn chest's 100 life and 5 armour.
-            Assert.Equal("310/310", shows[0]["OfflinePvM_GUI/Enemy/Life"]);
-            Assert.Equal("5", shows[0]["OfflinePvM_GUI/Enemy/Armor"]);
+            // 10 strength * 6 + 10 stamina * 15, the worn chest's 100 life and 5 armour, the shield's 40 and 3.
+            Assert.Equal("350/350", shows[0]["OfflinePvM_GUI/Enemy/Life"]);
+            Assert.Equal("8", shows[0]["OfflinePvM_GUI/Enemy/Armor"]);
+            // Crit hit 10 * 0.8 + 10 against the player's crit block 8: (18 - 8) * 1.5.
+            Assert.Equal("15.0%", shows[0]["OfflinePvM_GUI/Enemy/CritChance"]);
             Assert.Equal("Back", shows[1]["OfflinePvM_GUI/Back/Text"]);
             Assert.InRange(Seconds(shows[2]["Main/Home/PvPTimer"]), 560, 600);
             lock (State.Sync)

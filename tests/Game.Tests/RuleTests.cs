@@ -48,7 +48,7 @@ public class RuleTests
     {
         var timers = new Timers();
         GameLogic.playerBase["Level"] = 4;
-        Assert.Equal("02:05", TimerText(timers, 3725, "com"));
+        Assert.Equal("62:05", TimerText(timers, 3725, "com"));
         Assert.Equal("00:59", TimerText(timers, 59, "ap"));
         Assert.Equal("Full", TimerText(timers, 0, "ap"));
         Assert.Equal("Ready", TimerText(timers, 0, "dun"));
@@ -75,7 +75,7 @@ public class RuleTests
             GameLogic.plusGodPoints[key] = 0;
         GameLogic.playerBase["Level"] = 1;
         GameLogic.playerBase["baseStr"] = 10;
-        GameLogic.playerBase["baseAgi"] = 6;
+        GameLogic.playerBase["baseAgi"] = 8;
         GameLogic.playerBase["baseDex"] = 4;
         GameLogic.playerBase["baseSta"] = 10;
         GameLogic.playerBase["baseCri"] = 2;
@@ -86,7 +86,7 @@ public class RuleTests
         Derive();
         var points = GameLogic.characterpoints;
         Assert.Equal(10 * 2.5f + 10 * 1.6f + 3, points["damage"], 3);
-        // Worn agility counts in stats and again on top: (6 + 2) + 2.
+        // Worn agility counts once: 8 + 2.
         Assert.Equal(10 * 0.5f + 4 * 0.3f, points["speed"], 3);
         Assert.Equal(12 / 6.2f * 2.4f, points["attackSpeed"], 3);
         Assert.Equal(10 * 6 + 10 * 15, points["life"], 3);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using myJson;
 using Xunit;
 
@@ -34,6 +35,21 @@ public class WireFormatTests
         Assert.Equal("Ready", Server.Values.stringToObject("\"Ready\""));
         Assert.Equal(new[] { "a", "b" }, Server.Values.stringToObject("[\"a\",\"b\"]"));
         Assert.Null(Server.Values.stringToObject(""));
+        Assert.Equal(new[] { "a" }, Server.Values.stringToObject("[\"a\"]"));
+        Assert.Equal(new string[0], Server.Values.stringToObject("[]"));
+        Assert.Equal(1.5f, Server.Values.stringToObject("1.5"));
+        Assert.Equal("St. Anna", Server.Values.stringToObject("\"St. Anna\""));
+    }
+
+    [Fact]
+    public void ObjectsReadWithSpacesOrNothingInsideAndListsRoundTrip()
+    {
+        var spaced = Assert.IsType<List<Dictionary<string, string>>>(Server.Values.stringToObject("[{\"Id\":\"1\"}, {\"Id\":\"2\"}]"));
+        Assert.Equal("2", spaced[1]["Id"]);
+        Assert.Empty(Assert.IsType<Dictionary<string, string>>(Server.Values.stringToObject("{}")));
+        var list = new List<Dictionary<string, string>> { new Dictionary<string, string> { ["Id"] = "1" }, new Dictionary<string, string> { ["Id"] = "2" } };
+        var back = Assert.IsType<List<Dictionary<string, string>>>(Server.Values.stringToObject(Server.Values.objectToString(list)));
+        Assert.Equal(new[] { "1", "2" }, back.Select(d => d["Id"]));
     }
 
     [Fact]

@@ -209,9 +209,7 @@ namespace PvM.GenerateEnemy
                 player.playerCritHitChance = 50;
             }
 
-            // The enemy's crit chance is worked out from enemyCritBlockChance, not from
-            // enemyCritHitChance.
-            enemy.enemyCritHitChance = (enemy.enemyCritBlockChance - player.pCritBlockChance) * 1.5f;
+            enemy.enemyCritHitChance = (enemy.enemyCritHitChance - player.pCritBlockChance) * 1.5f;
             if (enemy.enemyCritHitChance < 0)
             {
                 enemy.enemyCritHitChance = 0;
@@ -938,8 +936,8 @@ namespace PvM.GenerateEnemy
 
         /// <summary>
         /// Dungeon fights cost ancientCost or cryptCost dungeon coins and need the dungeon timer at
-        /// 0. Every branch checks ancientMinLevel. getAreaID returns 0 for "dungeon", so only case
-        /// 0 runs.
+        /// 0. The crypt checks cryptMinLevel, the others ancientMinLevel. getAreaID returns 0 for
+        /// "dungeon", so only case 0 runs.
         /// </summary>
         public void startDungeonPvE()
         {
@@ -963,7 +961,7 @@ namespace PvM.GenerateEnemy
                     break;
                 case 1:
                     if (GameLogic.spendables["dc"] >= cryptCost && Timers.dunTimer == 0 &&
-                        GameLogic.playerBase["Level"] >= ancientMinLevel)
+                        GameLogic.playerBase["Level"] >= cryptMinLevel)
                     {
                         DataClass.sendData("DungeonCoin", "-" + cryptCost);
                         GenerateDungeonEnemy(areaID);
@@ -1012,8 +1010,8 @@ namespace PvM.GenerateEnemy
 
         /// <summary>
         /// Draws enemies at random until it finds one no more than one level above the player that
-        /// is not the previous enemy. It recurses on every reject, so an area with no acceptable
-        /// enemy recurses without end, and an empty enemy list throws on the index.
+        /// is not the previous enemy, as far as the area has one (see pickAgain). It recurses on
+        /// every reject, and an empty enemy list throws on the index.
         /// </summary>
         public void GenerateDungeonEnemy(int areaID)
         {
@@ -1028,8 +1026,7 @@ namespace PvM.GenerateEnemy
                     locationBackground[1].sprite = dunLocSprites[0];
                     // Example: at player level 4, an enemy of level 6 is rejected (4 + 1 < 6) and
                     // an enemy of level 5 is accepted.
-                    if (GameLogic.playerBase["Level"] + 1 < ag.enemies[enemyID0].enemyLevel ||
-                        lastEnemy == ag.enemies[enemyID0].enemyName)
+                    if (pickAgain(ag.enemies, ag.enemies[enemyID0]))
                     {
                         GenerateDungeonEnemy(areaID);
                     }
@@ -1046,8 +1043,7 @@ namespace PvM.GenerateEnemy
                     enemy = GetNewEnemy(tcg.enemies[enemyID1]);
                     locationBackground[0].sprite = emptySprite;
                     locationBackground[1].sprite = emptySprite;
-                    if (GameLogic.playerBase["Level"] + 1 < tcg.enemies[enemyID1].enemyLevel ||
-                        lastEnemy == tcg.enemies[enemyID1].enemyName)
+                    if (pickAgain(tcg.enemies, tcg.enemies[enemyID1]))
                     {
                         GenerateDungeonEnemy(areaID);
                     }
@@ -1063,8 +1059,7 @@ namespace PvM.GenerateEnemy
                     enemy = GetNewEnemy(tmf.enemies[enemyID2]);
                     locationBackground[0].sprite = emptySprite;
                     locationBackground[1].sprite = emptySprite;
-                    if (GameLogic.playerBase["Level"] + 1 < tmf.enemies[enemyID2].enemyLevel ||
-                        lastEnemy == tmf.enemies[enemyID2].enemyName)
+                    if (pickAgain(tmf.enemies, tmf.enemies[enemyID2]))
                     {
                         // This branch retries through GenerateEnemy, which rolls from the common
                         // area with the same ID and, on success, starts the fight as "common".
@@ -1082,8 +1077,7 @@ namespace PvM.GenerateEnemy
                     enemy = GetNewEnemy(bv.enemies[enemyID3]);
                     locationBackground[0].sprite = emptySprite;
                     locationBackground[1].sprite = emptySprite;
-                    if (GameLogic.playerBase["Level"] + 1 < bv.enemies[enemyID3].enemyLevel ||
-                        lastEnemy == bv.enemies[enemyID3].enemyName)
+                    if (pickAgain(bv.enemies, bv.enemies[enemyID3]))
                     {
                         GenerateEnemy(areaID);
                     }
@@ -1170,8 +1164,7 @@ namespace PvM.GenerateEnemy
                     locationBackground[0].sprite = commonLocSprites[0];
                     locationBackground[1].sprite = commonLocSprites[0];
                     locationName = "South Forest";
-                    if (GameLogic.playerBase["Level"] + 1 < sfe.enemies[enemyID0].enemyLevel ||
-                        lastEnemy == sfe.enemies[enemyID0].enemyName)
+                    if (pickAgain(sfe.enemies, sfe.enemies[enemyID0]))
                     {
                         GenerateEnemy(areaID);
                     }
@@ -1189,8 +1182,7 @@ namespace PvM.GenerateEnemy
                     locationBackground[0].sprite = commonLocSprites[1];
                     locationBackground[1].sprite = commonLocSprites[1];
                     locationName = "The Glade";
-                    if (GameLogic.playerBase["Level"] + 1 < tg.enemies[enemyID1].enemyLevel ||
-                        lastEnemy == tg.enemies[enemyID1].enemyName)
+                    if (pickAgain(tg.enemies, tg.enemies[enemyID1]))
                     {
                         GenerateEnemy(areaID);
                     }
@@ -1208,8 +1200,7 @@ namespace PvM.GenerateEnemy
                     locationBackground[0].sprite = commonLocSprites[2];
                     locationBackground[1].sprite = commonLocSprites[2];
                     locationName = "Magical Forest";
-                    if (GameLogic.playerBase["Level"] + 1 < tmf.enemies[enemyID2].enemyLevel ||
-                        lastEnemy == tmf.enemies[enemyID2].enemyName)
+                    if (pickAgain(tmf.enemies, tmf.enemies[enemyID2]))
                     {
                         GenerateEnemy(areaID);
                     }
@@ -1228,8 +1219,7 @@ namespace PvM.GenerateEnemy
                     locationBackground[1].sprite = emptySprite;
                     locationName = "Bolgran Village";
 
-                    if (GameLogic.playerBase["Level"] + 1 < bv.enemies[enemyID3].enemyLevel ||
-                        lastEnemy == bv.enemies[enemyID3].enemyName)
+                    if (pickAgain(bv.enemies, bv.enemies[enemyID3]))
                     {
                         GenerateEnemy(areaID);
                     }
@@ -1287,6 +1277,18 @@ namespace PvM.GenerateEnemy
         }
 
         /// <summary>
+        /// Whether the drawn template is rejected: more than one level above the player while the
+        /// area has one that is not, or the previous enemy while the area has another that fits.
+        /// An area with nothing better takes the draw, so the draw never repeats without end.
+        /// </summary>
+        private bool pickAgain(List<global::Enemy> enemies, global::Enemy drawn)
+        {
+            int level = GameLogic.playerBase["Level"];
+            return level + 1 < drawn.enemyLevel && enemies.Exists(e => level + 1 >= e.enemyLevel) ||
+                lastEnemy == drawn.enemyName && enemies.Exists(e => level + 1 >= e.enemyLevel && lastEnemy != e.enemyName);
+        }
+
+        /// <summary>
         /// Builds a fresh Enemy from the template with the player's current level, so fight damage
         /// never changes the shared template. A type of "BossEnemy" marks it as a boss, which the
         /// loot drop receives.
@@ -1298,7 +1300,7 @@ namespace PvM.GenerateEnemy
             ene = (new global::Enemy(e.enemyName, e.enemyType, GameLogic.playerBase["Level"], e.enemyLife, e.enemyLifeM,
                 e.enemyArmor, e.enemyArmorM,
                 e.enemyDamage, e.enemyDamageM, e.enemySpeed, e.enemySpeedM, e.enemyHitChance, e.enemyHitChanceM,
-                e.enemyCritBlockChance, e.enemyCritBlockChanceM,
+                e.enemyBlock, e.enemyBlockM,
                 e.enemyCritHitChance, e.enemyCritHitChanceM, e.enemyCritBlockChance,
                 e.enemyCritBlockChanceM, e.enemyCritBonus, e.enemyCritBonusM, e.enemyIcon));
             if (ene.enemyType == "BossEnemy")

@@ -121,7 +121,7 @@ namespace PvP.PvpLogic
 			if (player.playerCritHitChance > 50.0f)
 			player.playerCritHitChance = 50.0f;
 			
-            enemy.enemyCritHitChance = (enemy.eCritBlockChance - player.pCritBlockChance) * 1.5f;
+            enemy.enemyCritHitChance = (enemy.eCritHitChance - player.pCritBlockChance) * 1.5f;
 			
 			if (enemy.enemyCritHitChance < 0.0f)
 			enemy.enemyCritHitChance = 0.0f;
