@@ -49,8 +49,8 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
 
     public void updateRarity() {
         if (itemDatas != null) {
-            // Id 0 means an empty slot here; it hides the frame, as a missing Id does.
-            if (itemDatas.ContainsKey("Id") && int.Parse(itemDatas["Id"]) != 0) {
+            if (itemDatas.ContainsKey("Id")) {
+                // Id 0 means an empty slot here; it hides the frame, as a missing Id does.
                 if (int.Parse(itemDatas["Id"]) != 0) {
 
                     // szint ellenőrzés
@@ -88,6 +88,9 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
                             rarityBase.color = itemRarityColor;
                             break;
                     }
+                } else {
+                    rarityBase.sprite = raritySprite[0];
+                    rarityBase.color = transpColor;
                 }
             } else {
                 rarityBase.sprite = raritySprite[0];
@@ -98,7 +101,7 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
 
     public void updateItemImage() {
         if (itemDatas != null) {
-            if (itemDatas.ContainsKey("Id") && int.Parse(itemDatas["Id"]) != 0) {
+            if (itemDatas.ContainsKey("Id")) {
                 if (int.Parse(itemDatas["Id"]) != 0) {
 
                     // szint ellenőrzés
@@ -203,6 +206,9 @@ public class Slot : MonoBehaviour, IPointerClickHandler {
                                 break;
                         }
                     }
+                } else {
+                    itemImage.sprite = itemSprite[0];
+                    itemImage.color = transpColor;
                 }
             } else {
                 // A slot without an item (no Id, or Id 0) gets the first armour sprite made
