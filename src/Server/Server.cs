@@ -26,23 +26,21 @@ namespace Server
                     string adress = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://game-backend.example/beta2fast/RPG_Server/";
                     var formData = new NameValueCollection();
                     formData["request78bt"] = jsonString;
-                    var result1 = client.UploadValues(adress, formData);
+                    var responseBytes = client.UploadValues(adress, formData);
 
-                    var result2 = System.Text.Encoding.UTF8.GetString(result1);
-                    return result2;
+                    return System.Text.Encoding.UTF8.GetString(responseBytes);
                 }
             }
             catch (WebException e)
             {
-                var temp = new JsonResponse
+                var errorResponse = new JsonResponse
                 {
                     Status = -2,
                     Error = e.Message,
                     VType = string.Empty,
                     Values_prop = null
                 };
-                string temp3 = Json.SerializeObject(temp);
-                return temp3;
+                return Json.SerializeObject(errorResponse);
             }
         }
 
@@ -83,10 +81,7 @@ namespace Server
                 characterData = characterData.Union(dictionary).ToDictionary(k => k.Key, v => v.Value);
             }
 
-            var page = Page.CharacterFast;
-            var option = Option.handler;
-
-            var result = sendRequest(page, option, characterData, userName);
+            var result = sendRequest(Page.CharacterFast, Option.handler, characterData, userName);
 
             if (result.Status == 1)
             {
@@ -113,10 +108,7 @@ namespace Server
                 characterData.Add("inventoryid", inventoryId.ToString());
             }
 
-            var page = Page.InventoryFast;
-            var option = Option.handler;
-
-            var result = sendRequest(page, option, characterData, userName);
+            var result = sendRequest(Page.InventoryFast, Option.handler, characterData, userName);
             
             if (result.Status == 1)
             {
@@ -142,9 +134,7 @@ namespace Server
                 characterData = new List<string> { userName, password };
             }
 
-            var page = Page.Login;
-            var option = Option.check;
-            var result = sendRequest(page, option, characterData);
+            var result = sendRequest(Page.Login, Option.check, characterData);
 
             Status = result.Status;
             if (result.Status == 1)

@@ -97,10 +97,10 @@ namespace Server
                 splitedValues[0] = myReplace(splitedValues[0], ":[", "#[");
                 splitedValues[0] = myReplace(splitedValues[0], ":{", "#{");
 
-                string[] keiAndValues = splitedValues[0].Split('#');
+                string[] keyAndValues = splitedValues[0].Split('#');
 
-                string keiti = keiAndValues[0].Trim();
-                string values2 = keiAndValues[1].Trim();
+                string key = keyAndValues[0].Trim();
+                string values2 = keyAndValues[1].Trim();
 
                 Dictionary<string, string> tempDict = stringToAssocArray(values2);
 
@@ -178,14 +178,14 @@ namespace Server
                 splitedValues[i] = myReplace(splitedValues[i], ":[", "#[");
                 splitedValues[i] = myReplace(splitedValues[i], ":{", "#{");
 
-                string[] keiAndValues = splitedValues[i].Split('#');
+                string[] keyAndValues = splitedValues[i].Split('#');
 
-                string kei = keiAndValues[0].Trim();
-                string values2 = keiAndValues[1].Trim();
+                string key = keyAndValues[0].Trim();
+                string values2 = keyAndValues[1].Trim();
 
                 tempDict = stringToAssocArray(values2);
 
-                splitedDict.Add(kei, tempDict);
+                splitedDict.Add(key, tempDict);
             }
 
             return splitedDict;
@@ -211,12 +211,12 @@ namespace Server
 
             for (int i = 0; i < splitedValues.Length; i++)
             {
-                string[] mySplit = splitedValues[i].Split(':');
-                if (mySplit.Length < 2)
+                string[] keyAndValue = splitedValues[i].Split(':');
+                if (keyAndValue.Length < 2)
                 { continue; }
-                string kei = mySplit[0].Trim();
-                string value = mySplit[1].Trim();
-                tempDict.Add(kei, value);
+                string key = keyAndValue[0].Trim();
+                string value = keyAndValue[1].Trim();
+                tempDict.Add(key, value);
             }
 
             return tempDict;
@@ -273,8 +273,7 @@ namespace Server
             }
             else if (obj is string)
             {
-                var temp = "\"" + obj.ToString() + "\"";
-                return temp;
+                return "\"" + obj.ToString() + "\"";
             }
             else if (obj is int)
             {
@@ -286,28 +285,23 @@ namespace Server
             }
             else if (obj is List<string>)
             {
-                var temp = objectToList("string", obj);
-                return temp;
+                return objectToList("string", obj);
             }
             else if (obj is List<float>)
             {
-                var temp = objectToList("float", obj);
-                return temp;
+                return objectToList("float", obj);
             }
             else if (obj is List<int>)
             {
-                var temp = objectToList("int", obj);
-                return temp;
+                return objectToList("int", obj);
             }
             else if (obj is Dictionary<string, string>)
             {
-                var temp = objectToDictionary(obj);
-                return temp;
+                return objectToDictionary(obj);
             }
             else if (obj is List<Dictionary<string, string>>)
             {
-                var temp = objectToListDictionary(obj);
-                return temp;
+                return objectToListDictionary(obj);
             }
             else
             { return null; }
@@ -376,24 +370,21 @@ namespace Server
         {
             if (type == "string")
             {
-                var temp = objectToList_string(obj);
-                return temp;
+                return objectToList_string(obj);
             }
             else if (type == "float")
             {
-                var temp = objectToList_float(obj);
-                return temp;
+                return objectToList_float(obj);
             }
             else if (type == "int")
             {
                 var intList = obj as List<int>;
-                var temp2 = new List<float>();
+                var floatList = new List<float>();
                 for (int i = 0; i < intList.Count; i++)
                 {
-                    temp2.Add((float)intList[i]);
+                    floatList.Add(intList[i]);
                 }
-                var temp = objectToList_float(temp2);
-                return temp;
+                return objectToList_float(floatList);
             }
             else
             { return null; }
@@ -447,15 +438,13 @@ namespace Server
         {
             if (obj is string)
             {
-                var temp = "\"" + obj.ToString() + "\"";
-                return temp;
+                return "\"" + obj.ToString() + "\"";
             }
             else if (obj is float)
             {
                 if (obj.ToString().Contains(","))
                 {
-                    var temp = obj.ToString().Replace(",", ".");
-                    return temp;
+                    return obj.ToString().Replace(",", ".");
                 }
                 else
                 {
