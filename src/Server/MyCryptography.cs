@@ -29,9 +29,7 @@ namespace Server
             List<int>[] arrayOfindexUTF8code = convertIndexesarrayToUTFcode(indexOfLetters);
             string[] utf8codeOfArrayOfArray = convertUTFcodeToletter(arrayOfindexUTF8code);
 
-            string result = mergeCodedLetterWithAbcIndex(moddedPrimedNumbersArray,utf8codeOfArrayOfArray);
-
-            return result;
+            return mergeCodedLetterWithAbcIndex(moddedPrimedNumbersArray,utf8codeOfArrayOfArray);
         }
 
         private static string mergeCodedLetterWithAbcIndex(int[] codedLetters,string[] abcIndexes)
@@ -54,13 +52,12 @@ namespace Server
             for (int i = 0; i < indexOfLetters.Length; i++)
             {
                 List<int> arrayOfIndex = indexOfLetters[i];
-                List<int> utf8codeOfArray = new List<int> { 65 };
+                List<int> utf8codeOfArray = new List<int> { ZERO };
 
                 for (int j = 0; j < arrayOfIndex.Count; j++)
                 {
                     int number = arrayOfIndex[j];
-                    byte[] temp = new byte[1] { (byte)(ZERO + number) };
-                    utf8codeOfArray.Add(temp[0]);
+                    utf8codeOfArray.Add((byte)(ZERO + number));
                 }
 
                 utf8codeOfArrayOfArray[i] = utf8codeOfArray;
@@ -81,8 +78,7 @@ namespace Server
                 {
                     int code = numbers[j];
                     byte[] bytes = new byte[] { (byte)code };
-                    string t = System.Text.Encoding.UTF8.GetString(bytes);
-                    temp += t;
+                    temp += System.Text.Encoding.UTF8.GetString(bytes);
                 }
                 result[i] = temp;
             }
@@ -150,14 +146,12 @@ namespace Server
 
         private static int[] transformLettersToUTF8(Dictionary<Char, int> dict)
         {
-            int utf8;
             int[] arrayOfLettersIUTFcode = new Int32[dict.Count];
             int arrayIndex = 0;
 
             foreach (var item in dict)
             {
-                utf8 = toUTF8(item.Key.ToString());
-                arrayOfLettersIUTFcode[arrayIndex] = utf8;
+                arrayOfLettersIUTFcode[arrayIndex] = toUTF8(item.Key.ToString());
                 arrayIndex++;
             }
 
