@@ -16,7 +16,7 @@ public class AbandonQuest : MonoBehaviour, IPointerClickHandler {
 		if (questParent.GetComponent<QuestSlot>().questDict != null) {
 			string questId = questParent.GetComponent<QuestSlot>().questDict["Id"];
 			List<string> datas = new List<string> {GameLogic.characterName, questId} ;		
-			JsonResponse delResult = Server.Server.sendRequest (Server.Page.Quest, Server.Option.delete ,datas,GameLogic.userName);
+			Server.Server.sendRequest (Server.Page.Quest, Server.Option.delete ,datas,GameLogic.userName);
 			QuestLogic.requestQuestList();
 			QuestLogic.getQuestList();
 		}

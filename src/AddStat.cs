@@ -59,8 +59,7 @@ public class AddStat : MonoBehaviour {
 	
 	
 	public static void sendStatBtn() {
-		Thread th = new Thread(sendStatFunction);
-		th.Start();
+		new Thread(sendStatFunction).Start();
 	}
 	
 	private static void sendStatFunction() { 

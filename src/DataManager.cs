@@ -26,13 +26,13 @@ public class DataManager : MonoBehaviour {
 		datas.Add("lotteryId",id.ToString());
 		datas.Add("characterName",GameLogic.characterName);
 		
-		JsonResponse result = Server.Server.sendRequest(Page.LotteryWheel, Option.insert, 
-		                                                datas,GameLogic.userName);
+		Server.Server.sendRequest(Page.LotteryWheel, Option.insert, 
+		                          datas,GameLogic.userName);
 		GetSpins();
 	}
 
 	public static void switchRankList() {
-		JsonResponse response = Server.Server.sendRequest(Page.Pvp,Option.change,
-		                                                      GameLogic.characterName,GameLogic.userName);
+		Server.Server.sendRequest(Page.Pvp,Option.change,
+		                          GameLogic.characterName,GameLogic.userName);
 	}
 }

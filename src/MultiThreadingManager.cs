@@ -39,8 +39,7 @@ public class MultiThreadingManager : MonoBehaviour {
 		
 		public static void GetData()
 		{
-			Thread CharacterThread = new Thread(callDataFunction);
-			CharacterThread.Start();
+			new Thread(callDataFunction).Start();
 		}
 		
 		public static void callDataFunction()
@@ -58,8 +57,7 @@ public class MultiThreadingManager : MonoBehaviour {
 		}
 		
 		public static void sendNewStats() {
-			Thread CharacterThread = new Thread(sendStatFunction);
-			CharacterThread.Start();
+			new Thread(sendStatFunction).Start();
 		}
 		
 		private static void sendStatFunction(){
@@ -81,8 +79,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	{
 		public static void GetData()
 		{
-			Thread InventoryThread = new Thread(callDataFunction);
-			InventoryThread.Start();
+			new Thread(callDataFunction).Start();
 		}
 		
 		public static void callDataFunction()
@@ -101,8 +98,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	{
 		public static void GetData()
 		{
-			Thread LocationsThread = new Thread(callDataFunction);
-			LocationsThread.Start();
+			new Thread(callDataFunction).Start();
 		}
 		
 		public static void callDataFunction()
@@ -121,8 +117,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	{
 	    public static void GetData() 
 	    {
-	    	Thread PvPListThread = new Thread(callDataFunction);
-	    	PvPListThread.Start();
+	    	new Thread(callDataFunction).Start();
 	    }
 	    
 	    public static void callDataFunction() 
@@ -137,8 +132,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	    }
 
 		public static void switchRankList() {
-			Thread SwitchThread = new Thread(switchFunction);
-			SwitchThread.Start();
+			new Thread(switchFunction).Start();
 		}
 
 		private static void switchFunction() {
@@ -156,8 +150,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	{
 		public static void GetData()
 		{
-			Thread LocationsThread = new Thread(callDataFunction);
-			LocationsThread.Start();
+			new Thread(callDataFunction).Start();
 		}
 		
 		private static void login(string username, string password) {
@@ -177,8 +170,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	
 	public class TimerThread {
 		public static void resetPvPTimer() {
-			Thread TimerThread = new Thread (callPvPFunction);
-			TimerThread.Start();
+			new Thread(callPvPFunction).Start();
 		}
 
 		public static void callPvPFunction() {
@@ -188,7 +180,7 @@ public class MultiThreadingManager : MonoBehaviour {
 					GameLogic.characterName,
 					"pvp",
 				};
-				JsonResponse response = Server.Server.sendRequest(Page.Timelimit, Option.set, varItems, GameLogic.userName);
+				Server.Server.sendRequest(Page.Timelimit, Option.set, varItems, GameLogic.userName);
 			}
 			catch( Exception e) {
 				Debug.Log("PvP Timer Reset Hiba: " + e.ToString());
@@ -196,8 +188,7 @@ public class MultiThreadingManager : MonoBehaviour {
 		}
 
 		public static void resetComTimer() {
-			Thread TimerThread = new Thread (callComFunction);
-			TimerThread.Start();
+			new Thread(callComFunction).Start();
 		}
 		
 		public static void callComFunction() {
@@ -207,7 +198,7 @@ public class MultiThreadingManager : MonoBehaviour {
 					GameLogic.characterName,
 					"common",
 				};
-				JsonResponse response = Server.Server.sendRequest(Page.Timelimit, Option.set, varItems, GameLogic.userName);
+				Server.Server.sendRequest(Page.Timelimit, Option.set, varItems, GameLogic.userName);
 			}
 			catch( Exception e) {
 				Debug.Log("Common Timer Reset Hiba: " + e.ToString());
@@ -215,8 +206,7 @@ public class MultiThreadingManager : MonoBehaviour {
 		}
 		
 		public static void resetDunTimer() {
-			Thread TimerThread = new Thread (callDunFunction);
-			TimerThread.Start();
+			new Thread(callDunFunction).Start();
 		}
 		
 		public static void callDunFunction() {
@@ -226,7 +216,7 @@ public class MultiThreadingManager : MonoBehaviour {
 					GameLogic.characterName,
 					"dungeon",
 				};
-				JsonResponse response = Server.Server.sendRequest(Page.Timelimit, Option.set, varItems, GameLogic.userName);
+				Server.Server.sendRequest(Page.Timelimit, Option.set, varItems, GameLogic.userName);
 			}
 			catch( Exception e) {
 				Debug.Log("Dungeon Timer Reset Hiba: " + e.ToString());
@@ -236,8 +226,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	
 	public class QuestThread {
 		public static void getData() {
-			Thread QuestThread = new Thread(callQuestFunction);
-			QuestThread.Start();
+			new Thread(callQuestFunction).Start();
 		}
 
 		private static void callQuestFunction() {
@@ -255,8 +244,7 @@ public class MultiThreadingManager : MonoBehaviour {
 	
 	public class SpinThread {
 		public static void getData() {
-			Thread SpinThread = new Thread(callSpinFunction);
-			SpinThread.Start();
+			new Thread(callSpinFunction).Start();
 		}
 
 		public static void callSpinFunction() {
@@ -270,8 +258,7 @@ public class MultiThreadingManager : MonoBehaviour {
 		}
 
 		public static void sendPrize() {
-			Thread SpinThread = new Thread(sendPrizeFunction);
-			SpinThread.Start();
+			new Thread(sendPrizeFunction).Start();
 		}
 
 		public static void sendPrizeFunction() {

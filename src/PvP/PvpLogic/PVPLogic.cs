@@ -571,7 +571,7 @@ namespace PvP.PvpLogic
 		void sendTimerRefresh (string location)
 		{
 			List<string> user_timer = new List<string> { GameLogic.characterName, location };
-			Server.JsonResponse timer_status = Server.Server.sendRequest (Server.Page.Timelimit, Server.Option.set, user_timer, GameLogic.userName);
+			Server.Server.sendRequest (Server.Page.Timelimit, Server.Option.set, user_timer, GameLogic.userName);
 		}
 		
 		//Sets up both fighters and starts the turn coroutines
