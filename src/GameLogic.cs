@@ -185,8 +185,7 @@ public class GameLogic : MonoBehaviour
     private string calculateExpPercent(float playerExp, float maxexp)
     {
         float Procent = playerExp / maxexp * 100f;
-        string k = Procent.ToString("0.0") + "%";
-        return k;
+        return Procent.ToString("0.0") + "%";
     }
 
     void FixedUpdate()
@@ -241,7 +240,7 @@ public class GameLogic : MonoBehaviour
             levelPercentText.text = calculateExpPercent(playerBase["exp"], playerBase["maxExp"]);
             // The active bar width is the passive bar width times the exp ratio. For example, with
             // exp 150, maxExp 400 and a 200 px bar, the active bar is 75 px wide.
-            progressBarActive.rectTransform.sizeDelta = new Vector2(((float)playerBase["exp"] / (float)playerBase["maxExp"]) * progressBarPassive.rectTransform.sizeDelta.x, progressBarPassive.rectTransform.sizeDelta.y);
+            progressBarActive.rectTransform.sizeDelta = new Vector2(((float)playerBase["exp"] / playerBase["maxExp"]) * progressBarPassive.rectTransform.sizeDelta.x, progressBarPassive.rectTransform.sizeDelta.y);
             dungeonCoinText.text = spendables["dc"].ToString();
             goldText.text = spendables["gold"].ToString();
 

@@ -406,24 +406,20 @@ public class ItemWindow : MonoBehaviour
     /// </summary>
     private void GetDifference(float current, float selected, UnityEngine.UI.Text text)
     {
-        string toText;
         float difference = current - selected;
         if(difference > 0)
         {
-            toText = "-" + difference.ToString("0");
-            text.text = toText;
+            text.text = "-" + difference.ToString("0");
             text.color = getPlusColor("minus");
         }
         else if(difference < 0)
         {
-            toText = "+" + (difference * -1f).ToString("0");
-            text.text = toText;
+            text.text = "+" + (difference * -1f).ToString("0");
             text.color = getPlusColor("plus");
         }
         else if(difference == 0)
         {
-            toText = "-";
-            text.text = toText;
+            text.text = "-";
             text.color = getPlusColor("neutral");
         }
         else

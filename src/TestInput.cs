@@ -20,9 +20,8 @@ public class TestInput : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject go = Instantiate(textPrefab, new Vector3(0f,0f,0f), Quaternion.identity, parent.transform) as GameObject;
-            Vector2 temp2 = new Vector2(0, 0);
-            go.GetComponent<RectTransform>().anchoredPosition = temp2;
+            GameObject go = Instantiate(textPrefab, new Vector3(0f,0f,0f), Quaternion.identity, parent.transform);
+            go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         }
     }
 }

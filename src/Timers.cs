@@ -75,8 +75,7 @@ public class Timers : MonoBehaviour {
 
         if (sec >= 1) {
             // Whole minutes and seconds are shown, so 3725 seconds reads 62:05.
-            string convertAnswer = string.Format("{1:D2}:{2:D2}", t.Hours, (int)t.TotalMinutes, t.Seconds, t.Milliseconds);
-            return convertAnswer;
+            return string.Format("{1:D2}:{2:D2}", t.Hours, (int)t.TotalMinutes, t.Seconds, t.Milliseconds);
         }
 
         if (sec == 0) {
@@ -96,8 +95,7 @@ public class Timers : MonoBehaviour {
             return convertAnswer;
         }
 
-        string convertAnswer2 = "Wait";
-        return convertAnswer2;
+        return "Wait";
     }
 
 }

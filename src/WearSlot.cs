@@ -20,7 +20,7 @@ public class WearSlot : MonoBehaviour, IPointerClickHandler {
 		rarityBase = gameObject.GetComponent<Image>();
 		itemImage = transform.Find("Portrait").GetComponent<Image>();
 		
-		(itemImage as Image).rectTransform.sizeDelta = new Vector2 (145, 145);
+		itemImage.rectTransform.sizeDelta = new Vector2 (145, 145);
 		transpColor.a = 0;
 	}
 

@@ -549,7 +549,7 @@ namespace PvM.GenerateEnemy
                         go.GetComponent<FightText>().alphaDrainSpeed = 0.06f;
                         go.GetComponent<FightText>().text.text = "-" + playerFinalHit.ToString("0");
                         go.GetComponent<FightText>().text.fontSize = normalDamageSize;
-                        GameObject bloodGo = Instantiate(fightBloodPrefab, bloodPosEnemy.position, Quaternion.identity,
+                        Instantiate(fightBloodPrefab, bloodPosEnemy.position, Quaternion.identity,
                             bloodPosEnemy);
                         playerDamageSymbol.sprite = emptySprite;
                         if (playerCritHit)
@@ -572,7 +572,7 @@ namespace PvM.GenerateEnemy
                                 GameObject.Find("OfflinePvM_GUI/Obj/iconEnemy/PlayerDamage").transform);
                             critGo.GetComponent<FightText>().text.text = "-" + playerFinalHit.ToString("0");
                             critGo.GetComponent<FightText>().text.fontSize = specialDamageSize;
-                            GameObject bloodGoCrit = Instantiate(fightBloodPrefab, bloodPosEnemy.position,
+                            Instantiate(fightBloodPrefab, bloodPosEnemy.position,
                                 Quaternion.identity,
                                 bloodPosEnemy);
                             playerDamageSymbol.sprite = damageSymbol[0];
@@ -612,7 +612,7 @@ namespace PvM.GenerateEnemy
                         go.GetComponent<FightText>().alphaDrainSpeed = 0.06f;
                         go.GetComponent<FightText>().text.text = "-" + enemyFinalHit.ToString("0");
                         go.GetComponent<FightText>().text.fontSize = normalDamageSize;
-                        GameObject bloodGo = Instantiate(fightBloodPrefab, bloodPosPlayer.position, Quaternion.identity,
+                        Instantiate(fightBloodPrefab, bloodPosPlayer.position, Quaternion.identity,
                             bloodPosPlayer);
                         enemyDamageSymbol.sprite = emptySprite;
                         if (enemyCritHit)
@@ -630,7 +630,7 @@ namespace PvM.GenerateEnemy
                                 GameObject.Find("OfflinePvM_GUI/Obj/iconPlayer/EnemyDamage").transform);
                             critGo.GetComponent<FightText>().text.text = "-" + enemyFinalHit.ToString("0");
                             critGo.GetComponent<FightText>().text.fontSize = specialDamageSize;
-                            GameObject bloodGoCrit = Instantiate(fightBloodPrefab, bloodPosPlayer.position,
+                            Instantiate(fightBloodPrefab, bloodPosPlayer.position,
                                 Quaternion.identity,
                                 bloodPosPlayer);
                             enemyDamageSymbol.sprite = damageSymbol[0];
@@ -1362,34 +1362,25 @@ namespace PvM.GenerateEnemy
             // loot is given. The state is still reset below.
             if (player.pLife <= 0 || enemy.enemyLife <= 0)
             {
-                // Here at least one side is at or below zero life, so the side with more life is
-                // named the winner. On equal life the enemy is named the winner.
-                String winnerName = player.pLife > enemy.enemyLife ? player.pName : enemy.enemyName;
-                String loserName = player.pLife > enemy.enemyLife ? enemy.enemyName : player.pName;
-
                 // A win needs the player's life to stay above zero. If both sides drop to zero or
                 // below in the same window, this branch is skipped and it counts as a loss.
                 if (player.pLife > 0)
                 {
-                    bool won = true;
                     lastWin = true;
                     endImage.sprite = matchOverSprites[0];
-                    if (won)
+                    itemSlot.SetActive(true);
+                    itemImage.enabled = true;
+                    itemImage.GetComponent<Slot>().itemDatas = Game.Inventory.Inventory.inventory.dropItemFromFight(location,
+                        enemy.enemyLevel, enemy.isBoss, locationName);
+                    Debug.Log("Location: " + locationName);
+                    // Cleared after the drop so a later dungeon fight, which never sets
+                    // locationName, does not reuse a common area's name.
+                    locationName = string.Empty;
+                    // Experience is sent for every enemy type except "DungeonEnemy", and it
+                    // equals the enemy's level.
+                    if (enemy.enemyType != "DungeonEnemy")
                     {
-                        itemSlot.SetActive(true);
-                        itemImage.enabled = true;
-                        itemImage.GetComponent<Slot>().itemDatas = Game.Inventory.Inventory.inventory.dropItemFromFight(location,
-                            enemy.enemyLevel, enemy.isBoss, locationName);
-                        Debug.Log("Location: " + locationName);
-                        // Cleared after the drop so a later dungeon fight, which never sets
-                        // locationName, does not reuse a common area's name.
-                        locationName = string.Empty;
-                        // Experience is sent for every enemy type except "DungeonEnemy", and it
-                        // equals the enemy's level.
-                        if (enemy.enemyType != "DungeonEnemy")
-                        {
-                            DataClass.sendData("Xp", enemy.enemyLevel + "");
-                        }
+                        DataClass.sendData("Xp", enemy.enemyLevel + "");
                     }
                 }
                 else

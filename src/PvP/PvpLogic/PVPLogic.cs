@@ -335,8 +335,7 @@ namespace PvP.PvpLogic
 					damage.GetComponent<FightText>().text.text = "-" + playerFinalHit.ToString("0");
 					damage.GetComponent<FightText>().text.fontSize = normalDamageSize;
 
-					GameObject blood;
-					blood = Instantiate(fightBloodPrefab, bloodPosEnemy.position, Quaternion.identity, bloodPosEnemy);
+					Instantiate(fightBloodPrefab, bloodPosEnemy.position, Quaternion.identity, bloodPosEnemy);
 
 					playerDamageSymbol.sprite = emptySprite;
 
@@ -353,8 +352,7 @@ namespace PvP.PvpLogic
 						damageCrit.GetComponent<FightText>().text.text = "-" + playerFinalHit.ToString("0");
 						damageCrit.GetComponent<FightText>().text.fontSize = specialDamageSize;
 
-						GameObject bloodCrit;
-						bloodCrit = Instantiate(fightBloodPrefab, bloodPosEnemy.position, Quaternion.identity, bloodPosEnemy);
+						Instantiate(fightBloodPrefab, bloodPosEnemy.position, Quaternion.identity, bloodPosEnemy);
 						
 						playerDamageSymbol.sprite = damageSymbol[0];
 					}
@@ -393,8 +391,7 @@ namespace PvP.PvpLogic
 					damage.GetComponent<FightText>().text.text = "-" + enemyFinalHit.ToString("0");
 					damage.GetComponent<FightText>().text.fontSize = normalDamageSize;
 					
-					GameObject blood;
-					blood = Instantiate(fightBloodPrefab, bloodPosPlayer.position, Quaternion.identity, bloodPosPlayer);
+					Instantiate(fightBloodPrefab, bloodPosPlayer.position, Quaternion.identity, bloodPosPlayer);
 					
 					enemyDamageSymbol.sprite = emptySprite;
 
@@ -411,8 +408,7 @@ namespace PvP.PvpLogic
 						damageCrit.GetComponent<FightText>().text.text = "-" + enemyFinalHit.ToString("0");
 						damageCrit.GetComponent<FightText>().text.fontSize = specialDamageSize;
 						
-						GameObject bloodCrit;
-						bloodCrit = Instantiate(fightBloodPrefab, bloodPosPlayer.position, Quaternion.identity, bloodPosPlayer);
+						Instantiate(fightBloodPrefab, bloodPosPlayer.position, Quaternion.identity, bloodPosPlayer);
 						
 						enemyDamageSymbol.sprite = damageSymbol[0];
 					}
@@ -631,7 +627,7 @@ namespace PvP.PvpLogic
 		//Set the data of player
 		void SetPlayerData()
 		{
-			player = new Player(GameLogic.characterName, int.Parse(GameLogic.playerBase["Level"].ToString()), GameLogic.characterpoints["life"], GameLogic.characterpoints["attackSpeed"], GameLogic.characterpoints["Armor"], GameLogic.characterpoints["damage"], GameLogic.characterpoints["speed"], GameLogic.characterpoints["hitchance"], GameLogic.characterpoints["blockchance"], GameLogic.characterpoints["critchance"], GameLogic.characterpoints["critblockchance"],GameLogic.characterpoints["critbonus"]);
+			player = new Player(GameLogic.characterName, GameLogic.playerBase["Level"], GameLogic.characterpoints["life"], GameLogic.characterpoints["attackSpeed"], GameLogic.characterpoints["Armor"], GameLogic.characterpoints["damage"], GameLogic.characterpoints["speed"], GameLogic.characterpoints["hitchance"], GameLogic.characterpoints["blockchance"], GameLogic.characterpoints["critchance"], GameLogic.characterpoints["critblockchance"],GameLogic.characterpoints["critbonus"]);
 			getChances();
 			getChanceCounters();
 
