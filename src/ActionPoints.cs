@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class ActionPoints : MonoBehaviour {
-	public UnityEngine.UI.Image[] apImg = new UnityEngine.UI.Image[10];
-	public UnityEngine.UI.Image[] papImg = new UnityEngine.UI.Image[5];
+	public UnityEngine.UI.Image[] apImg = new UnityEngine.UI.Image[maxAP];
+	public UnityEngine.UI.Image[] papImg = new UnityEngine.UI.Image[maxPAP];
 	
 	static int maxAP = 10;
 	static int maxPAP = 5;

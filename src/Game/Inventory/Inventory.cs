@@ -186,14 +186,14 @@ namespace Game.Inventory
 				// of 15 gives true, 15 gives false.
 				if (mainHand.GetComponent<WearSlot>().itemDatas.ContainsKey("InventoryId") && offHand.GetComponent<WearSlot>().itemDatas.ContainsKey("InventoryId"))
 				{
-					int canWear = 0;
+					int occupiedSlots = 0;
 					for (int i = 0; i < slots.Length; i++)
 					{
 						if (slots[i].GetComponent<Slot>().itemDatas.ContainsKey("InventoryId"))
-							canWear += 1;
+							occupiedSlots += 1;
 					}
 
-					if (canWear < 15)
+					if (occupiedSlots < 15)
 						return true;
 					else
 						return false;
