@@ -45,10 +45,10 @@ public class CreateCharacter : MonoBehaviour {
 				//A portrét nem muszáj létre hozni					
 				portrait.GetComponent<Portrait>().dict["charactername"] = charname;
 
-				JsonResponse result2 = Server.Server.sendRequest(Page.CharacterFace, Option.insert, portrait.GetComponent<Portrait>().dict,
+				JsonResponse faceResult = Server.Server.sendRequest(Page.CharacterFace, Option.insert, portrait.GetComponent<Portrait>().dict,
 				                       username);
 
-				if (result2.Status == 1) {
+				if (faceResult.Status == 1) {
 					Debug.Log("Sikeres Portrekeszites!");							
 					Debug.Log("Sikeres karakter letrehozas!");
 					
@@ -58,7 +58,7 @@ public class CreateCharacter : MonoBehaviour {
 				}
 
 				else {
-					Debug.Log("Portrekeszitesi hiba: " + result2.Error);	
+					Debug.Log("Portrekeszitesi hiba: " + faceResult.Error);	
 				}
 
 
