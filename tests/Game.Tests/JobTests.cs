@@ -67,7 +67,7 @@ public class JobTests
     static int Seconds(string mmss) => int.Parse(mmss.Substring(0, 2)) * 60 + int.Parse(mmss.Substring(3, 2));
 
     [Fact]
-    public void J01_Register_SwitchesBackToLoginAndRefusesATakenName()
+    public void Register_SwitchesBackToLoginAndRefusesATakenName()
     {
         string user = Unique("reg");
         var screen = Play.Run(
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_LogIn_GoesToTheRightSceneAndRemembersTheLogin()
+    public void LogIn_GoesToTheRightSceneAndRemembersTheLogin()
     {
         var withCharacter = NewCharacter("Login");
         string without = Unique("nochar");
@@ -138,7 +138,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_CreateCharacter_EntersTheGameWithItsFace()
+    public void CreateCharacter_EntersTheGameWithItsFace()
     {
         string user = Unique("maker");
         lock (State.Sync) State.Accounts.Add(new Account { Email = "m@example.com", UserName = user, Password = Password });
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_CharacterSheet_ShowsServerValuesGearAndLevelsUp()
+    public void CharacterSheet_ShowsServerValuesGearAndLevelsUp()
     {
         var helmet = Item("Helmet", 1, 12, 30, gear: 40, strength: 7);
         var shield = Item("Wheel Wooden Shield", 1, 3, 40);
@@ -219,7 +219,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_StatPoints_AddOkAndCancel()
+    public void StatPoints_AddOkAndCancel()
     {
         var c = NewCharacter("Stats");
 
@@ -251,7 +251,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_TabsAndTimers_ShowTheirPanelAndCountDown()
+    public void TabsAndTimers_ShowTheirPanelAndCountDown()
     {
         var c = NewCharacter("Tabs", c =>
         {
@@ -295,7 +295,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J07_Inventory_EquipTakeOffAndDropChangeTheServer()
+    public void Inventory_EquipTakeOffAndDropChangeTheServer()
     {
         var helmet = Item("Helmet", 1, 10, 20, gear: 30);
         var shoes = Item("Shoes", 9, 10, 20, gear: 50);
@@ -360,7 +360,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J08_CommonFight_SpendsAnActionPointAndAWinGivesAnItemAndExp()
+    public void CommonFight_SpendsAnActionPointAndAWinGivesAnItemAndExp()
     {
         // The common cooldown still runs at the login; once the header shows Ready, the server agrees.
         var c = NewCharacter("Fighter", c => c.CooldownEnds["common"] = DateTime.UtcNow.AddSeconds(6));
@@ -395,7 +395,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_DungeonFight_SpendsDungeonCoinsAndGivesNoExp()
+    public void DungeonFight_SpendsDungeonCoinsAndGivesNoExp()
     {
         var c = NewCharacter("Delver");
 
@@ -421,7 +421,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_PvPRanking_ListsTheBracketFromLevel5()
+    public void PvPRanking_ListsTheBracketFromLevel5()
     {
         var c = NewCharacter("Ranked", c => c.Level = 35);
         var rival = NewCharacter("Rival", c =>
@@ -450,7 +450,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_PvPFight_MovesHonourAndRestartsThePvPTimer()
+    public void PvPFight_MovesHonourAndRestartsThePvPTimer()
     {
         var c = NewCharacter("Duelist", c => { c.Level = 45; c.Strength = 300; });
         var rival = NewCharacter("Foe", c =>
@@ -491,7 +491,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_Quests_ShowProgressAndRewardsAndAbandonOne()
+    public void Quests_ShowProgressAndRewardsAndAbandonOne()
     {
         var c = NewCharacter("Quester");
         var winner = NewCharacter("Winner");
@@ -525,7 +525,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_LotteryWheel_SpinsAndGrantsThePrizeItStopsOn()
+    public void LotteryWheel_SpinsAndGrantsThePrizeItStopsOn()
     {
         // Full of action points: an action point prize leaves them at the maximum.
         var c = NewCharacter("Lucky");
@@ -554,7 +554,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_Shop_ChargesGoldLimitsSpinsAndRenames()
+    public void Shop_ChargesGoldLimitsSpinsAndRenames()
     {
         var c = NewCharacter("Shopper", c => c.Gold = 1700);
         string oldName = c.Name, newName = Unique("Renamed");
@@ -588,7 +588,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_GoldPurchase_OnlyProcessPurchaseAddsGold()
+    public void GoldPurchase_OnlyProcessPurchaseAddsGold()
     {
         var c = NewCharacter("Buyer");
 
@@ -612,7 +612,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_RewardedAds_GiveActionPointGoldAndDungeonCoins()
+    public void RewardedAds_GiveActionPointGoldAndDungeonCoins()
     {
         var c = NewCharacter("Viewer", c => c.ActionPoint = 0);
 
@@ -637,7 +637,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_ScreenWidgets_ShowWhatTheyCompute()
+    public void ScreenWidgets_ShowWhatTheyCompute()
     {
         var c = NewCharacter("Widget", c =>
         {
